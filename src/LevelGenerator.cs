@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class LevelGenerator : MonoBehaviour
+{
+    public int[] lvlLengths;
+    public GameObject road;
+    public Transform carsParent;
+    public float roadDistance = 2.12816f;
+    public GameObject[] carChunks;
+    public GameObject tunnel;
+    public float startZPoint = -2.059999f;
+    public Logic logic;
+    public Transform hole;
+    bool  b1;
+    // Start is called before the first frame update
+    void Start()
+    {
+        b1 = true;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // b1 makes this run once, when progress passes 90%. It finishes the level, stops car
+        // spawning and adds 4 to the speed of every existing car.
+        if (b1)
+            if (logic.progressBar.normalizedValue > 0.9f){
+                b1 = false;
+                logic.finished = true;
+                logic.FinishLevel();
+                CancelInvoke("GenerateCars");
+                Cars[] fpfo = carsParent.GetComponentsInChildren<Cars>();
+                foreach (Cars item in fpfo)
+                {
+                    
+                    item.speed += 4;
+                }
+            }
+    }
+}

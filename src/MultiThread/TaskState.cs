@@ -1,0 +1,13 @@
+using System;
+
+namespace MultiThread
+{
+    public enum TaskState
+    {
+        Init,
+        Running,
+        Done,       // OK
+        Cancelled,
+        Error       // Exception Error
+    }
+}

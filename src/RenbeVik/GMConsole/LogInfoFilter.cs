@@ -1,0 +1,11 @@
+namespace RenbeVik.GMConsole
+{
+    public enum LogInfoFilter
+    {
+        VERBOSE,
+        INFO,
+        WARNING,
+        ERROR,
+        EXCEPTION
+    }
+}

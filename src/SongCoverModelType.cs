@@ -1,0 +1,6 @@
+public enum SongCoverModelType
+{
+    ConfigSong = 1,
+    LocalSong = 2,
+    UploadedSong = 3
+}

@@ -1,0 +1,9 @@
+namespace SuperScrollView
+{
+    public enum MsgTypeEnum
+    {
+        Str = 0,
+        Picture,
+        Count
+    }
+}

@@ -1,0 +1,6 @@
+public enum TYPE_IAP
+{
+    CONSUMABLE,
+    NON_CONSUMABLE,
+    SUBSCRIPTION
+}

@@ -1,0 +1,7 @@
+public enum TYPE_ITEM
+{
+    REMOVEADS,
+    DIAMOND,
+    PACK,
+    VIP
+}

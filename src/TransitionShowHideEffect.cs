@@ -1,0 +1,8 @@
+public enum TransitionShowHideEffect
+{
+    Show,
+    ShowImmediately,
+    Hide,
+    HideInMenu,
+    HideImmediately
+}
