@@ -1,5 +1,4 @@
 using UnityEngine;
-    public enum CarLine { Left, Mid, Right }
 
     public class Cars : MonoBehaviour
     {
