@@ -5,7 +5,6 @@ using System.IO;
 using UnityEngine;
 using Evvezo.BeatSpeed.DataDto;
 using Evvezo.Data;
-using Evvezo.BeatSpeed.Interfaces;
 using System.Collections.Generic;
 using ContentReader;
 
