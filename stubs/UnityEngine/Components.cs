@@ -1,0 +1,325 @@
+// Stand-in for the engine's built-in components that have no renderer or physics simulation here:
+// colliders with boxes for Linecast/Raycast, contacts delivered by the host, Rigidbody, Camera,
+// renderers and materials (values kept), Animator (records triggers and bools, reports the state
+// the host set), ParticleSystem, TextMesh, AudioSource (time advances while playing) and AudioClip.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public struct Bounds
+    {
+        public Vector3 center, size;
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+        public Vector3 min { get { return center - size / 2f; } }
+        public Vector3 max { get { return center + size / 2f; } }
+        public bool Contains(Vector3 p) { Vector3 a = min, b = max; return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z; }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+        public Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(transform.lossyScale, size)); } }
+    }
+
+    public class BoxCollider : Collider { }
+    public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; }
+    public class MeshCollider : Collider { }
+
+    public class Collision
+    {
+        public Collision(Collider collider) { this.collider = collider; }
+        public Collider collider { get; private set; }
+        public GameObject gameObject { get { return collider.gameObject; } }
+        public Transform transform { get { return collider.transform; } }
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity { get; set; }
+        public bool isKinematic { get; set; }
+        public bool useGravity { get; set; } = true;
+        public void AddForce(Vector3 force) { velocity += force; }
+        public void MovePosition(Vector3 position) { transform.position = position; }
+    }
+
+    public static class Physics
+    {
+        static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            var key = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+            if (ignore) ignored.Add(key); else ignored.Remove(key);
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored.Contains((Math.Min(layer1, layer2), Math.Max(layer1, layer2))); }
+
+        public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, ~0); }
+
+        /// <summary>True when the segment crosses the box of an active collider on a layer in the mask.</summary>
+        public static bool Linecast(Vector3 start, Vector3 end, int layerMask)
+        {
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+            {
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if (SegmentHitsBox(start, end, c.bounds)) return true;
+            }
+            return false;
+        }
+
+        internal static bool SegmentHitsBox(Vector3 start, Vector3 end, Bounds box)
+        {
+            float t0 = 0f, t1 = 1f;
+            Vector3 d = end - start, min = box.min, max = box.max;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Math.Abs(d[i]) < 1e-7f) { if (start[i] < min[i] || start[i] > max[i]) return false; continue; }
+                float a = (min[i] - start[i]) / d[i], b = (max[i] - start[i]) / d[i];
+                if (a > b) { float t = a; a = b; b = t; }
+                t0 = Math.Max(t0, a); t1 = Math.Min(t1, b);
+                if (t0 > t1) return false;
+            }
+            return true;
+        }
+    }
+
+    public class Collider2D : Component
+    {
+        public bool enabled { get; set; } = true;
+        public Vector2 offset { get; set; }
+        public Vector2 size { get; set; } = Vector2.one;
+        public bool OverlapPoint(Vector2 p)
+        {
+            Vector3 c = transform.TransformPoint(offset);
+            Vector3 s = Vector3.Scale(transform.lossyScale, size);
+            return Math.Abs(p.x - c.x) <= Math.Abs(s.x) / 2f && Math.Abs(p.y - c.y) <= Math.Abs(s.y) / 2f;
+        }
+    }
+
+    public class BoxCollider2D : Collider2D { }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider { get; internal set; }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public Vector2 point { get; internal set; }
+        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
+    }
+
+    public static class Physics2D
+    {
+        /// <summary>A ray of zero direction hits the active colliders whose box holds the origin.</summary>
+        public static int RaycastNonAlloc(Vector2 origin, Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity, int layerMask = ~0)
+        {
+            int n = 0;
+            Vector2 step = direction.normalized * 0.01f;
+            foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
+            {
+                if (n >= results.Length) break;
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                Vector2 p = origin;
+                for (float walked = 0f; walked <= Math.Min(distance, 100f); walked += 0.01f, p += step)
+                {
+                    if (c.OverlapPoint(p)) { results[n++] = new RaycastHit2D { collider = c, point = p }; break; }
+                    if (step == Vector2.zero) break;
+                }
+            }
+            return n;
+        }
+    }
+
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+    public class Camera : Behaviour
+    {
+        public static Camera main { get { return GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>(); } }
+        public bool orthographic { get; set; } = true;
+        public float orthographicSize { get; set; } = 5f;
+        public float fieldOfView { get; set; } = 60f;
+        public Color backgroundColor { get; set; }
+        public CameraClearFlags clearFlags { get; set; }
+        public int cullingMask { get; set; } = ~0;
+        public float depth { get; set; }
+
+        /// <summary>Orthographic mapping of the screen onto the camera's view.</summary>
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            float unitsPerPixel = orthographicSize * 2f / Screen.height;
+            Vector3 c = transform.position;
+            return new Vector3(c.x + (p.x - Screen.width / 2f) * unitsPerPixel, c.y + (p.y - Screen.height / 2f) * unitsPerPixel, p.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            float pixelsPerUnit = Screen.height / (orthographicSize * 2f);
+            Vector3 c = transform.position;
+            return new Vector3((p.x - c.x) * pixelsPerUnit + Screen.width / 2f, (p.y - c.y) * pixelsPerUnit + Screen.height / 2f, p.z - c.z);
+        }
+    }
+
+    public class Texture : Object { public int width { get; set; } public int height { get; set; } }
+    public class Texture2D : Texture { public Texture2D(int width, int height) { this.width = width; this.height = height; } }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; set; }
+        public Rect rect { get; set; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+        public Material() { }
+        public Material(Material source) { name = source?.name; color = source?.color ?? Color.white; }
+        public Color color { get; set; } = Color.white;
+        public Texture mainTexture { get; set; }
+        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+        public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
+        public Vector2 GetTextureOffset(string name) { return offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero; }
+    }
+
+    public class Renderer : Component
+    {
+        Material mat;
+        public bool enabled { get; set; } = true;
+        /// <summary>The shared material; reading material gives this renderer its own copy, as the engine does.</summary>
+        public Material sharedMaterial { get { return mat; } set { mat = value; } }
+        public Material material { get { return mat; } set { mat = value; } }
+        public Material[] materials { get { return new[] { mat }; } set { mat = value.FirstOrDefault(); } }
+        public int sortingOrder { get; set; }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+        public bool flipX { get; set; }
+    }
+
+    public class TextMesh : Component
+    {
+        public string text { get; set; }
+        public Color color { get; set; } = Color.white;
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string state;
+        public bool IsName(string name) { return state == name; }
+        public float normalizedTime { get; internal set; }
+    }
+
+    public class Animator : Behaviour
+    {
+        /// <summary>Every trigger, bool and play call, in order, for the host and tests to read.</summary>
+        public readonly List<string> Records = new List<string>();
+        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        readonly HashSet<string> triggers = new HashSet<string>();
+        /// <summary>The state GetCurrentAnimatorStateInfo reports; the host sets it.</summary>
+        public string CurrentState { get; set; } = "";
+        public float speed { get; set; } = 1f;
+
+        public void SetTrigger(string name) { triggers.Add(name); Records.Add("trigger " + name); }
+        public void ResetTrigger(string name) { triggers.Remove(name); Records.Add("reset " + name); }
+        public bool IsTriggerSet(string name) { return triggers.Contains(name); }
+        public void SetBool(string name, bool value) { bools[name] = value; Records.Add("bool " + name + " " + value); }
+        public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
+        public void SetFloat(string name, float value) { Records.Add("float " + name + " " + value); }
+        public void SetInteger(string name, int value) { Records.Add("int " + name + " " + value); }
+        public void Play(string state) { CurrentState = state; Records.Add("play " + state); }
+        public void Play(string state, int layer, float normalizedTime) { Play(state); }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = CurrentState }; }
+    }
+
+    public class Animation : Behaviour
+    {
+        public bool Play() { return true; }
+        public bool Play(string name) { return true; }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public int PlayCount { get; private set; }
+        public void Play() { isPlaying = true; PlayCount++; }
+        public void Play(bool withChildren) { Play(); }
+        public void Stop() { isPlaying = false; }
+        public void Stop(bool withChildren) { Stop(); }
+        public void Clear() { }
+    }
+
+    public class AudioClip : Object
+    {
+        public float length { get; private set; }
+        public int samples { get; private set; }
+        public int frequency { get; private set; }
+        public int channels { get; private set; }
+        public bool LoadAudioData() { return true; }
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = (float)lengthSamples / frequency };
+        }
+
+        /// <summary>Reads the length from a RIFF/WAVE file's fmt and data chunks.</summary>
+        public static AudioClip FromWav(string name, byte[] data)
+        {
+            int channels = 1, rate = 44100, bits = 16, dataBytes = 0;
+            for (int pos = 12; pos + 8 <= data.Length;)
+            {
+                string id = System.Text.Encoding.ASCII.GetString(data, pos, 4);
+                int size = BitConverter.ToInt32(data, pos + 4);
+                if (id == "fmt ") { channels = BitConverter.ToInt16(data, pos + 10); rate = BitConverter.ToInt32(data, pos + 12); bits = BitConverter.ToInt16(data, pos + 22); }
+                if (id == "data") { dataBytes = Math.Min(size, data.Length - pos - 8); break; }
+                pos += 8 + size + (size & 1);
+            }
+            int frames = dataBytes / Math.Max(1, channels * bits / 8);
+            return Create(name, frames, channels, rate, false);
+        }
+    }
+
+    public class AudioListener : Behaviour { }
+
+    public class AudioSource : Behaviour, IFrameUpdate
+    {
+        float position;
+        bool paused;
+        public AudioClip clip { get; set; }
+        public bool isPlaying { get; private set; }
+        public bool mute { get; set; }
+        public bool loop { get; set; }
+        public bool playOnAwake { get; set; }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public int PlayCount { get; private set; }
+        public float time { get { return position; } set { position = Mathf.Clamp(value, 0f, clip != null ? clip.length : 0f); } }
+
+        void Awake() { if (playOnAwake) Play(); }
+        public void Play() { if (clip == null) return; if (!paused) position = 0f; paused = false; isPlaying = true; PlayCount++; }
+        public void Play(ulong delay) { Play(); }
+        public void PlayDelayed(float delay) { Play(); }
+        public void PlayOneShot(AudioClip oneShot) { PlayCount++; }
+        public void PlayOneShot(AudioClip oneShot, float volumeScale) { PlayCount++; }
+        public void Pause() { if (isPlaying) { paused = true; isPlaying = false; } }
+        public void UnPause() { if (paused) { paused = false; isPlaying = true; } }
+        public void Stop() { isPlaying = false; paused = false; position = 0f; }
+
+        void IFrameUpdate.FrameUpdate()
+        {
+            if (!isPlaying || clip == null || !isActiveAndEnabled) return;
+            position += Time.unscaledDeltaTime * pitch;
+            if (position < clip.length) return;
+            if (loop) position %= Math.Max(clip.length, 1e-3f);
+            else { position = 0f; isPlaying = false; }
+        }
+    }
+}
