@@ -26,6 +26,7 @@ public class DailyReward : MonoBehaviour
     public Button[] day;
     public float days;
     public int sequenceReward;
+    public string dateUrl = "http://www.microsoft.com";
  public GameObject panel; 
     private DateTime serverTime;
     private bool MainDate;
@@ -200,7 +201,7 @@ public class DailyReward : MonoBehaviour
     /// </summary>
     IEnumerator GetDate(Action<bool, DateTime> callback)
     {
-        using (UnityWebRequest www = UnityWebRequest.Get("http://www.microsoft.com"))
+        using (UnityWebRequest www = UnityWebRequest.Get(dateUrl))
         {
             yield return www.Send();
 
