@@ -109,6 +109,7 @@ public class AdsIronSource : AdsProvider {
 			IronSourceEvents.onRewardedVideoAdStartedEvent += RewardedVideoAdStartedEvent;
 			IronSourceEvents.onRewardedVideoAdEndedEvent += RewardedVideoAdEndedEvent;
 			IronSourceEvents.onRewardedVideoAdRewardedEvent += RewardedVideoAdRewardedEvent;
+			IronSourceEvents.onRewardedVideoAdShowFailedEvent += RewardedVideoAdShowFailedEvent;
 
 		} catch (Exception) {
 		}

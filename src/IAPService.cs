@@ -84,9 +84,9 @@ public class IAPService : Singleton<IAPService>
 
     void OnFinishPurchase(bool result, string productID, string errorMessage)
     {
-        if (result && EventPurchaseSuccess != null)
+        if (result)
         {
-            EventPurchaseSuccess(productID);
+            EventPurchaseSuccess?.Invoke(productID);
             PurchaseSucceededProcess(result, productID);
         }
         else
@@ -104,7 +104,7 @@ public class IAPService : Singleton<IAPService>
     void PurchaseFailureProccess(string productID, string errorMessage)
     {
         Debug.LogError("[IAPService : ] " + errorMessage);
-        if (errorMessage.Equals(PurchaseFailureReason.DuplicateTransaction))
+        if (errorMessage == PurchaseFailureReason.DuplicateTransaction.ToString())
         {
             //restore if it's a non consumiable product inventory will lost
             if (IAPUnity.Instance.listProductIDNonConsumable.Contains(productID))
