@@ -80,7 +80,7 @@ namespace UnityEngine.Purchasing
     {
         public ProductDefinition definition { get; internal set; }
         public ProductMetadata metadata { get; internal set; }
-        public bool availableToPurchase { get { return true; } }
+        public bool availableToPurchase { get; internal set; }
         public string receipt { get; internal set; }
         public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
     }
@@ -120,6 +120,7 @@ namespace UnityEngine.Purchasing
             {
                 definition = d,
                 metadata = new ProductMetadata(prices.TryGetValue(d.id, out var price) ? price : "$0.99"),
+                availableToPurchase = true,
             }).ToArray();
             var store = new Store(listener, new ProductCollection(products));
             World.Post(() =>
@@ -140,17 +141,22 @@ namespace UnityEngine.Purchasing
                 this.products = products;
             }
 
+            // An id the store was not given is bought as an unavailable product, which fails.
             public void InitiatePurchase(string productId)
             {
-                InitiatePurchase(products.WithID(productId));
+                InitiatePurchase(products.WithID(productId) ?? new Product
+                {
+                    definition = new ProductDefinition(productId, ProductType.Consumable),
+                    metadata = new ProductMetadata(""),
+                });
             }
 
             public void InitiatePurchase(Product product)
             {
-                Debug.Log("Store: purchase " + (product != null ? product.definition.id : "unknown") + (Paid ? " (paid)" : " (unpaid)"));
+                Debug.Log("Store: purchase " + product.definition.id + (Paid ? " (paid)" : " (unpaid)"));
                 World.Post(() =>
                 {
-                    if (product == null) listener.OnPurchaseFailed(null, PurchaseFailureReason.ProductUnavailable);
+                    if (!product.availableToPurchase) listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
                     else if (!Paid) listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                     else if (product.hasReceipt && product.definition.type == ProductType.NonConsumable)
                         listener.OnPurchaseFailed(product, PurchaseFailureReason.DuplicateTransaction);
