@@ -65,6 +65,8 @@ namespace UnityEngine
             }
             set { dataPath = value; PlayerPrefs.Reload(); }
         }
+        /// <summary>The folder that holds Resources/ (the project's assets folder).</summary>
+        public static string dataPath { get { return Path.GetDirectoryName(Resources.Root); } }
         public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }
         /// <summary>True once Quit was called; the host stops then.</summary>
         public static bool quitRequested { get; private set; }

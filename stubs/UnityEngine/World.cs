@@ -46,6 +46,11 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears time, input, timers and the log; scenes and prefabs stay registered.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects.Clear(); toStart.Clear(); coroutines.Clear(); invokes.Clear(); timers.Clear();
             posted.Clear(); destroyQueue.Clear(); inputFrames.Clear(); Logs.Clear();
             pendingScene = null; pendingOperation = null; activeScene = ""; building = 0;
