@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// The player's best score on one song.
+/// </summary>
+[Serializable]
+public class PlayerSongModel
+{
+    public string id;
+    public int score;
+}
