@@ -16,6 +16,9 @@ namespace UnityEngine
         public override string name { get { return owner.name; } set { owner.name = value; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
+        /// <summary>After Instantiate copied the fields: engine components copy what they hold apart.</summary>
+        internal virtual void OnCloned(Component original, System.Collections.Generic.Dictionary<object, object> map) { }
+
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }

@@ -67,6 +67,8 @@ namespace UnityEngine
             GameObject copy = CopyHierarchy(source, map);
             foreach (var pair in map.ToList())
                 if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
+            foreach (var pair in map.ToList())
+                if (pair.Key is Component c && pair.Value is Component clone) clone.OnCloned(c, map);
             copy.name = source.name + "(Clone)";
             copy.transform.localScale = source.transform.localScale;
             if (parent != null) copy.transform.SetParent(parent, false);
@@ -84,9 +86,11 @@ namespace UnityEngine
             copy.tag = source.tag;
             copy.layer = source.layer;
             copy.activeSelf = source.activeSelf;
+            if (source.transform is RectTransform) copy.AddComponent<RectTransform>();
             map[source] = copy;
             map[source.transform] = copy.transform;
             copy.transform.CopyLocal(source.transform);
+            if (source.transform is RectTransform) CopyFields(source.transform, copy.transform, map);
             foreach (Component c in source.components)
             {
                 if (c is Transform) continue;
@@ -104,11 +108,12 @@ namespace UnityEngine
 
         static void CopyFields(Component from, Component to, Dictionary<object, object> map)
         {
-            for (Type t = from.GetType(); t != null && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
+            for (Type t = from.GetType(); t != null && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Transform); t = t.BaseType)
             {
+                bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    bool serialized = (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), true);
+                    bool serialized = engine ? !typeof(Delegate).IsAssignableFrom(f.FieldType) : (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), true);
                     if (!serialized || f.IsInitOnly) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
@@ -116,10 +121,11 @@ namespace UnityEngine
             if (from is Behaviour b) ((Behaviour)to).enabledRaw = b.enabledRaw;
         }
 
-        static object Remap(object value, Dictionary<object, object> map)
+        internal static object Remap(object value, Dictionary<object, object> map)
         {
             if (value == null) return null;
             if (value is Object o) return map.TryGetValue(o, out object mapped) ? mapped : o;
+            if (value is Events.UnityEventBase e) return e.CloneFor(target => map.TryGetValue(target, out object t) ? t : target);
             if (value is Array array)
             {
                 var copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);

@@ -46,7 +46,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        static string dataPath;
+        static string persistentPath;
         public static bool isPlaying { get; internal set; }
         public static int targetFrameRate { get; set; } = -1;
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
@@ -57,13 +57,13 @@ namespace UnityEngine
         {
             get
             {
-                if (dataPath == null)
-                    dataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH")
+                if (persistentPath == null)
+                    persistentPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH")
                         ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "car-hole-game");
-                Directory.CreateDirectory(dataPath);
-                return dataPath;
+                Directory.CreateDirectory(persistentPath);
+                return persistentPath;
             }
-            set { dataPath = value; PlayerPrefs.Reload(); }
+            set { persistentPath = value; PlayerPrefs.Reload(); }
         }
         /// <summary>The folder that holds Resources/ (the project's assets folder).</summary>
         public static string dataPath { get { return Path.GetDirectoryName(Resources.Root); } }

@@ -11,18 +11,37 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public class UnityEvent
+    /// <summary>Instantiate gives a clone's events the listeners whose targets lie in the clone.</summary>
+    public abstract class UnityEventBase
     {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
+        internal abstract UnityEventBase CloneFor(Func<object, object> remap);
+
+        internal static List<T> Remapped<T>(List<T> listeners, Func<object, object> remap) where T : Delegate
+        {
+            var copy = new List<T>();
+            foreach (T d in listeners)
+            {
+                object target = d.Target == null ? null : remap(d.Target);
+                copy.Add(target == null || ReferenceEquals(target, d.Target) ? d : (T)Delegate.CreateDelegate(typeof(T), target, d.Method));
+            }
+            return copy;
+        }
+    }
+
+    public class UnityEvent : UnityEventBase
+    {
+        List<UnityAction> listeners = new List<UnityAction>();
+        internal override UnityEventBase CloneFor(Func<object, object> remap) { var e = (UnityEvent)MemberwiseClone(); e.listeners = Remapped(listeners, remap); return e; }
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
     }
 
-    public class UnityEvent<T0>
+    public class UnityEvent<T0> : UnityEventBase
     {
-        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        internal override UnityEventBase CloneFor(Func<object, object> remap) { var e = (UnityEvent<T0>)MemberwiseClone(); e.listeners = Remapped(listeners, remap); return e; }
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
         public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
