@@ -44,6 +44,7 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
+        public bool freezeRotation { get; set; }
         public void AddForce(Vector3 force) { velocity += force; }
         public void MovePosition(Vector3 position) { transform.position = position; }
     }
@@ -161,6 +162,13 @@ namespace UnityEngine
             Vector3 c = transform.position;
             return new Vector3((p.x - c.x) * pixelsPerUnit + Screen.width / 2f, (p.y - c.y) * pixelsPerUnit + Screen.height / 2f, p.z - c.z);
         }
+    }
+
+    public class Light : Behaviour
+    {
+        public float intensity { get; set; } = 1f;
+        public Color color { get; set; } = Color.white;
+        public float range { get; set; } = 10f;
     }
 
     public class Texture : Object { public int width { get; set; } public int height { get; set; } }
