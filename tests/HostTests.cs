@@ -13,8 +13,7 @@ namespace Tests
         [Fact]
         public void SplashStartsEveryServiceAndReachesMain()
         {
-            Host.Start("car");
-            World.Run(1f);
+            Boot();
             foreach (string step in new[] { "Splash - GameSetting", "Splash - UserLevel", "Splash - RemoteConfig", "Splash - Ads", "Splash - IapData", "Splash - LocalPush", "Splash - End" })
                 Assert.Contains(step, World.Logs);
             Assert.Equal("Main", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);

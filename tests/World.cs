@@ -25,6 +25,13 @@ namespace Tests
             try { Directory.Delete(DataPath, true); } catch (IOException) { }
         }
 
+        /// <summary>The host's start for one game ("car" or "demo"), run until Splash has loaded the next scene.</summary>
+        protected static void Boot(string game = "car")
+        {
+            Example.Host.Start(game);
+            World.Run(1f);
+        }
+
         /// <summary>True when some log line contains the text.</summary>
         protected static bool Logged(string text) { return World.Logs.Exists(l => l.Contains(text)); }
     }
