@@ -125,7 +125,7 @@ namespace UnityEngine
             }
         }
 
-        static void Set(string key, JsonNode value) { Values[key] = value; Save(); }
+        static void Set(string key, JsonNode value) { Values[key] = JsonNode.Parse(value.ToJsonString()); Save(); }
 
         public static void Save()
         {
