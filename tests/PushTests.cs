@@ -2,7 +2,6 @@
 // native helpers and the tutorial flag.
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Evvezo.Utils;
 using Example;
 using UnityEngine;
@@ -15,8 +14,6 @@ namespace Tests
         public PushTests()
         {
             AndroidDevice.Reset();
-            // The static event still holds the services of earlier worlds (a reset calls no OnDisable).
-            typeof(EvvezoPushAction).GetField("OpenFromPushCallBack", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }
 
         static GameGlobalServices Services { get { return SingletonMono<GameGlobalServices>.Instance; } }

@@ -69,7 +69,7 @@ namespace UnityEngine
         public static string dataPath { get { return Path.GetDirectoryName(Resources.Root); } }
         public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }
         /// <summary>True once Quit was called; the host stops then.</summary>
-        public static bool quitRequested { get; private set; }
+        public static bool quitRequested { get; internal set; }
         public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }

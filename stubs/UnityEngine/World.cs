@@ -46,6 +46,9 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears time, input, timers and the log; scenes and prefabs stay registered.</summary>
         public static void Reset()
         {
+            building = 0;
+            foreach (GameObject go in objects.Where(g => !g.destroyed && !g.IsAsset && g.transform.parent == null).ToList())
+                if (!go.destroyed) DestroyNow(go);
             foreach (GameObject go in objects)
             {
                 go.destroyed = true;
@@ -56,6 +59,7 @@ namespace UnityEngine
             pendingScene = null; pendingOperation = null; activeScene = ""; building = 0;
             Time.Reset(); Input.Clear(); PlayerPrefs.Reload();
             Application.isPlaying = true;
+            Application.quitRequested = false;
         }
 
         public static void RegisterScene(string name, Action build)
