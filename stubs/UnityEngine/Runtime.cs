@@ -137,8 +137,8 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, JsonValue.Create(value)); }
         public static void SetFloat(string key, float value) { Set(key, JsonValue.Create(value)); }
         public static void SetString(string key, string value) { Set(key, JsonValue.Create(value)); }
-        public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out JsonNode v) && v.GetValueKind() == JsonValueKind.Number ? (int)JsonSerializer.Deserialize<double>(v) : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out JsonNode v) && v.GetValueKind() == JsonValueKind.Number ? (float)JsonSerializer.Deserialize<double>(v) : defaultValue; }
+        public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out JsonNode v) && v.GetValueKind() == JsonValueKind.Number ? (int)v.GetValue<double>() : defaultValue; }
+        public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out JsonNode v) && v.GetValueKind() == JsonValueKind.Number ? (float)v.GetValue<double>() : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out JsonNode v) && v.GetValueKind() == JsonValueKind.String ? v.GetValue<string>() : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); Save(); }
