@@ -20,12 +20,13 @@ namespace Example
             else World.RegisterScene("Main", MainScene.Build);
         }
 
-        /// <summary>The global object (GlobalData, AdHelper, InterstitialManager) and the start script.</summary>
+        /// <summary>The global object (GlobalData, AdHelper, InterstitialManager, GameGlobalServices) and the start script.</summary>
         public static void BuildSplash(string nextScene)
         {
             var global = new GameObject("GlobalData");
             global.AddComponent<Evvezo.Utils.AdHelper>();
             global.AddComponent<InterstitialManager>();
+            global.AddComponent<GameGlobalServices>();
             new GameObject("SplashLoading").AddComponent<SplashLoading>().nextScene = nextScene;
         }
     }
