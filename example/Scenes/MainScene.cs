@@ -309,10 +309,10 @@ namespace Example
                 selectCar.allCar[i] = carLights;
             }
             view.buyButtonCoin = Btn(garage.transform, "BuyCoinButton", "", () => view.checkBuyCoin()).gameObject;
-            view.buyButtonCoinText = view.buyButtonCoin.GetComponentInChildren<Text>();
+            view.buyButtonCoinText = view.buyButtonCoin.GetComponentInChildren<Text>(true);
             view.buyButtonImage = view.buyButtonCoin.GetComponent<Image>();
             view.buyButtonVideo = Btn(garage.transform, "BuyVideoButton", "", () => view.ShowAd()).gameObject;
-            view.buyButtonVideoText = view.buyButtonVideo.GetComponentInChildren<Text>();
+            view.buyButtonVideoText = view.buyButtonVideo.GetComponentInChildren<Text>(true);
             selectCar.myLightManager = lightManager;
             selectCar.myViewCar = view;
             selectCar.coinText = garageCoins;
@@ -337,7 +337,7 @@ namespace Example
             logic.claimAmountTxt = UiRoot.NewText(result.transform, "ClaimAmount", "");
             logic.claimBtn = Btn(result.transform, "ClaimButton", "Claim", () => logic.Restart());
             logic.claim2xBtn = Btn(result.transform, "Claim2xButton", "Claim x2", () => logic.Claim2xCoins());
-            logic.resetTxt = Btn(result.transform, "NextButton", "Restart", () => restart.RestartLvl()).GetComponentInChildren<Text>();
+            logic.resetTxt = Btn(result.transform, "NextButton", "Restart", () => restart.RestartLvl()).GetComponentInChildren<Text>(true);
             logic.rewardCoins = UiRoot.NewUI("RewardCoins", result.transform);
             logic.rewardCoins.SetActive(false);
             result.SetActive(false);
@@ -376,7 +376,7 @@ namespace Example
             musical.stars = new GameObject[3];
             for (int i = 0; i < 3; i++)
             {
-                musical.stars[i] = UiRoot.NewUI("Star" + (i + 1), progressObject.transform);
+                musical.stars[i] = UiRoot.NewUI("ProgressStar" + (i + 1), progressObject.transform);
                 musical.stars[i].SetActive(false);
             }
             musical.songSelect = songSelect;

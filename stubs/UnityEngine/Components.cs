@@ -63,12 +63,13 @@ namespace UnityEngine
 
         public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, ~0); }
 
-        /// <summary>True when the segment crosses the box of an active collider on a layer in the mask.</summary>
+        /// <summary>True when the segment crosses the box of an active collider on a layer in the mask
+        /// (as in the engine, a collider the segment starts inside is not hit).</summary>
         public static bool Linecast(Vector3 start, Vector3 end, int layerMask)
         {
             foreach (Collider c in Object.FindObjectsOfType<Collider>())
             {
-                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0 || c.bounds.Contains(start)) continue;
                 if (SegmentHitsBox(start, end, c.bounds)) return true;
             }
             return false;
