@@ -85,7 +85,6 @@ namespace Example
             Hole hole = holeObject.AddComponent<Hole>();
             Animator holeAnimator = holeObject.AddComponent<Animator>();
             holeAnimator.CurrentState = "HoleIdle";
-            hole.trail = Obj("Trail", holeObject.transform, Vector3.zero);
             hole.dieParticle = new[] { Obj("DieParticle0", holeObject.transform, Vector3.zero).AddComponent<ParticleSystem>(), Obj("DieParticle1", holeObject.transform, Vector3.zero).AddComponent<ParticleSystem>() };
             hole.human1 = World.NewPrefab("HumanFall1");
             hole.human2 = World.NewPrefab("HumanFall2");
@@ -143,13 +142,10 @@ namespace Example
 
             // The tap steering: a tap on either half of the screen turns the car and the hole.
             GameObject tapSteering = Obj("TapSteering", null, Vector3.zero);
-            Animator tapAnimator = tapSteering.AddComponent<Animator>();
+            tapSteering.AddComponent<Animator>();
             PlayerMovement_Tap tap = tapSteering.AddComponent<PlayerMovement_Tap>();
             tap.holeAnim = holeAnimator;
-            tap.holeTrans = holeObject.transform;
-            tap.plTrans = tapSteering.transform;
             tap.musicSource = music;
-            tap.logic = logic;
             tap.paroloxes = new parolox[0];
 
             // The camera rig: follows the player; its camera shakes on a crash.
@@ -435,7 +431,6 @@ namespace Example
             scoreIdentifier.myPlayermovement = playerMovement;
             scoreIdentifier.myMotorScript = motorScript;
             scoreIdentifier.musicalGenerate = musical;
-            hole.Player = player;
 
             playerMovement.coinTxt = coinText;
             playerMovement.gameOverPannel = gameOver;
@@ -469,7 +464,6 @@ namespace Example
             tap.OverScore = overScore;
             tap.highScoreInt = overBestText;
             tap.scoreInt = overScoreText;
-            tapAnimator.speed = 1f;
         }
 
         static GameObject Obj(string name, Transform parent, Vector3 position)

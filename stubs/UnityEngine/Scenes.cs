@@ -45,6 +45,8 @@ namespace UnityEngine.Networking
     public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        /// <summary>Requests sent and not yet answered (World.Run paces frames to real time meanwhile).</summary>
+        internal static int inFlight;
         HttpResponseMessage response;
 
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; downloadHandler = new DownloadHandler(); }
@@ -65,6 +67,7 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             var op = new UnityWebRequestAsyncOperation { webRequest = this };
+            System.Threading.Interlocked.Increment(ref inFlight);
             Task.Run(async () =>
             {
                 try
@@ -80,7 +83,7 @@ namespace UnityEngine.Networking
                     isNetworkError = true;
                     error = e.InnerException?.Message ?? e.Message;
                 }
-            }).ContinueWith(t => World.PostFromThread(() => { isDone = true; op.Complete(); }));
+            }).ContinueWith(t => { World.PostFromThread(() => { isDone = true; op.Complete(); }); System.Threading.Interlocked.Decrement(ref inFlight); });
             return op;
         }
 

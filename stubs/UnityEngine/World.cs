@@ -203,10 +203,15 @@ namespace UnityEngine
         /// <summary>Queues one frame of input; frames with no queued input have none.</summary>
         public static void QueueInput(Action applyFrame) { inputFrames.Add(applyFrame); }
 
+        /// <summary>Runs frames; while a web request is in flight each frame takes its real time, as on a device.</summary>
         public static void Run(float seconds)
         {
             int frames = Mathf.Max(1, Mathf.RoundToInt(seconds / FrameTime));
-            for (int i = 0; i < frames; i++) Step();
+            for (int i = 0; i < frames; i++)
+            {
+                Step();
+                if (Networking.UnityWebRequest.inFlight > 0) System.Threading.Thread.Sleep((int)(FrameTime * 1000f));
+            }
         }
 
         /// <summary>Runs frames until the input queue is empty and one more frame has passed.</summary>
