@@ -370,7 +370,7 @@ namespace Tests
                         {
                             using TcpClient client = await listener.AcceptTcpClientAsync();
                             NetworkStream stream = client.GetStream();
-                            await stream.ReadAsync(new byte[4096]);
+                            await new System.IO.StreamReader(stream).ReadLineAsync();
                             await stream.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nDate: " + Date.ToString("r", CultureInfo.InvariantCulture) + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"));
                         }
                     }
