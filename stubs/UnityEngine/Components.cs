@@ -277,22 +277,6 @@ namespace UnityEngine
         {
             return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = (float)lengthSamples / frequency };
         }
-
-        /// <summary>Reads the length from a RIFF/WAVE file's fmt and data chunks.</summary>
-        public static AudioClip FromWav(string name, byte[] data)
-        {
-            int channels = 1, rate = 44100, bits = 16, dataBytes = 0;
-            for (int pos = 12; pos + 8 <= data.Length;)
-            {
-                string id = System.Text.Encoding.ASCII.GetString(data, pos, 4);
-                int size = BitConverter.ToInt32(data, pos + 4);
-                if (id == "fmt ") { channels = BitConverter.ToInt16(data, pos + 10); rate = BitConverter.ToInt32(data, pos + 12); bits = BitConverter.ToInt16(data, pos + 22); }
-                if (id == "data") { dataBytes = Math.Min(size, data.Length - pos - 8); break; }
-                pos += 8 + size + (size & 1);
-            }
-            int frames = dataBytes / Math.Max(1, channels * bits / 8);
-            return Create(name, frames, channels, rate, false);
-        }
     }
 
     public class AudioListener : Behaviour { }

@@ -254,8 +254,6 @@ namespace UnityEngine
             if (prefab is GameObject go && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
             string file = FindFile(path);
             if (file == null) return null;
-            if (type == typeof(AudioClip) || (type == typeof(Object) && file.EndsWith(".wav")))
-                return AudioClip.FromWav(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
             if (type.IsAssignableFrom(typeof(TextAsset)))
                 return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
             return null;
