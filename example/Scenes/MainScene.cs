@@ -24,8 +24,8 @@ namespace Example
         const int CarsLayer = 9, PlayerLayer = 12, MotorLayer = 13;
         static readonly float[] LaneX = { -0.326f, 0f, 0.326f };
 
-        /// <summary>The daily reward's date server; the host reads it from DATE_SERVER_URL.</summary>
-        public static string DateServerUrl { get { return Environment.GetEnvironmentVariable("DATE_SERVER_URL"); } }
+        /// <summary>The daily reward's date server on this machine: DATE_SERVER_URL, or port 8000 here.</summary>
+        public static string DateServerUrl { get { return Environment.GetEnvironmentVariable("DATE_SERVER_URL") ?? "http://127.0.0.1:8000/"; } }
 
         public static void Build()
         {
@@ -236,7 +236,7 @@ namespace Example
             // Daily reward: the manager stays active, its panel opens on an offer or by the gift button.
             GameObject dailyPanel = Panel("DailyPanel", c, s, "GiftButton", "Gift", ui, "daily");
             DailyReward daily = UiRoot.NewUI("DailyReward", c).AddComponent<DailyReward>();
-            if (!string.IsNullOrEmpty(DateServerUrl)) daily.dateUrl = DateServerUrl;
+            daily.dateUrl = DateServerUrl;
             daily.panel = dailyPanel;
             daily.coinTxt = coinText;
             daily.giftBtn = s.Find("GiftButton").GetComponent<Button>();
