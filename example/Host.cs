@@ -92,7 +92,7 @@ namespace Example
             World.Step();
         }
 
-        /// <summary>An object's active state and the texts below it.</summary>
+        /// <summary>An object's active state, position and the texts below it.</summary>
         public static string Show(string name)
         {
             GameObject go = Find(name);
@@ -100,7 +100,7 @@ namespace Example
             var texts = go.GetComponentsInChildren<Text>(true).Select(t => t.name + "=\"" + t.text + "\"")
                 .Concat(go.GetComponentsInChildren<TMPro.TMP_Text>(true).Select(t => t.name + "=\"" + t.text + "\""))
                 .Concat(go.GetComponentsInChildren<TextMesh>(true).Select(t => t.name + "=\"" + t.text + "\""));
-            return name + ": " + (go.activeInHierarchy ? "active" : "inactive") + " " + string.Join(" ", texts);
+            return name + ": " + (go.activeInHierarchy ? "active" : "inactive") + " pos=" + go.transform.position + " " + string.Join(" ", texts);
         }
     }
 }
