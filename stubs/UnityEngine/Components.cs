@@ -28,8 +28,6 @@ namespace UnityEngine
     }
 
     public class BoxCollider : Collider { }
-    public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; }
-    public class MeshCollider : Collider { }
 
     public class Collision
     {
@@ -45,8 +43,6 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public bool freezeRotation { get; set; }
-        public void AddForce(Vector3 force) { velocity += force; }
-        public void MovePosition(Vector3 position) { transform.position = position; }
     }
 
     public static class Physics
@@ -58,8 +54,6 @@ namespace UnityEngine
             var key = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
             if (ignore) ignored.Add(key); else ignored.Remove(key);
         }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored.Contains((Math.Min(layer1, layer2), Math.Max(layer1, layer2))); }
 
         public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, ~0); }
 
@@ -95,7 +89,7 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public Vector2 offset { get; set; }
-        public Vector2 size { get; set; } = Vector2.one;
+        public Vector2 size { get; set; } = new Vector2(1f, 1f);
         public bool OverlapPoint(Vector2 p)
         {
             Vector3 c = transform.TransformPoint(offset);
@@ -136,17 +130,12 @@ namespace UnityEngine
         }
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public class Camera : Behaviour
     {
         public static Camera main { get { return GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>(); } }
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public float fieldOfView { get; set; } = 60f;
-        public Color backgroundColor { get; set; }
-        public CameraClearFlags clearFlags { get; set; }
-        public int cullingMask { get; set; } = ~0;
         public float depth { get; set; }
 
         /// <summary>Orthographic mapping of the screen onto the camera's view.</summary>
@@ -157,12 +146,6 @@ namespace UnityEngine
             return new Vector3(c.x + (p.x - Screen.width / 2f) * unitsPerPixel, c.y + (p.y - Screen.height / 2f) * unitsPerPixel, p.z);
         }
 
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            float pixelsPerUnit = Screen.height / (orthographicSize * 2f);
-            Vector3 c = transform.position;
-            return new Vector3((p.x - c.x) * pixelsPerUnit + Screen.width / 2f, (p.y - c.y) * pixelsPerUnit + Screen.height / 2f, p.z - c.z);
-        }
     }
 
     public class Light : Behaviour
@@ -202,7 +185,6 @@ namespace UnityEngine
         public Material sharedMaterial { get { return mat; } set { mat = value; } }
         public Material material { get { return mat; } set { mat = value; } }
         public Material[] materials { get { return new[] { mat }; } set { mat = value.FirstOrDefault(); } }
-        public int sortingOrder { get; set; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -211,7 +193,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
     }
 
     public class TextMesh : Component
@@ -239,20 +220,11 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { triggers.Add(name); Records.Add("trigger " + name); }
         public void ResetTrigger(string name) { triggers.Remove(name); Records.Add("reset " + name); }
-        public bool IsTriggerSet(string name) { return triggers.Contains(name); }
         public void SetBool(string name, bool value) { bools[name] = value; Records.Add("bool " + name + " " + value); }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
         public void SetFloat(string name, float value) { Records.Add("float " + name + " " + value); }
-        public void SetInteger(string name, int value) { Records.Add("int " + name + " " + value); }
         public void Play(string state) { CurrentState = state; Records.Add("play " + state); }
         public void Play(string state, int layer, float normalizedTime) { Play(state); }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = CurrentState }; }
-    }
-
-    public class Animation : Behaviour
-    {
-        public bool Play() { return true; }
-        public bool Play(string name) { return true; }
     }
 
     public class ParticleSystem : Component
@@ -272,7 +244,6 @@ namespace UnityEngine
         public int samples { get; private set; }
         public int frequency { get; private set; }
         public int channels { get; private set; }
-        public bool LoadAudioData() { return true; }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
@@ -299,7 +270,6 @@ namespace UnityEngine
         void Awake() { if (playOnAwake) Play(); }
         public void Play() { if (clip == null) return; if (!paused) position = 0f; paused = false; isPlaying = true; PlayCount++; }
         public void Play(ulong delay) { Play(); }
-        public void PlayDelayed(float delay) { Play(); }
         public void PlayOneShot(AudioClip oneShot) { PlayCount++; }
         public void PlayOneShot(AudioClip oneShot, float volumeScale) { PlayCount++; }
         public void Pause() { if (isPlaying) { paused = true; isPlaying = false; } }

@@ -17,11 +17,8 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get { return World.FrameTime; } }
         public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get; private set; }
-        public static float unscaledTime { get { return realtimeSinceStartup; } }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static int frameCount { get; private set; }
 
         internal static void Reset() { timeScale = 1f; deltaTime = 0f; time = 0f; realtimeSinceStartup = 0f; frameCount = 0; }
@@ -35,7 +32,6 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor, LinuxPlayer }
     public enum SystemLanguage
     {
         Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
@@ -49,8 +45,6 @@ namespace UnityEngine
         static string persistentPath;
         public static bool isPlaying { get; internal set; }
         public static int targetFrameRate { get; set; } = -1;
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static string version { get; set; } = "1.0";
         /// <summary>Set by the host or by GAME_DATA_PATH; defaults to a folder under the user's local data.</summary>
         public static string persistentDataPath
@@ -67,18 +61,15 @@ namespace UnityEngine
         }
         /// <summary>The folder that holds Resources/ (the project's assets folder).</summary>
         public static string dataPath { get { return Path.GetDirectoryName(Resources.Root); } }
-        public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }
         /// <summary>True once Quit was called; the host stops then.</summary>
         public static bool quitRequested { get; internal set; }
         public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 
     public static class Screen
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi { get { return 320f; } }
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -100,7 +91,6 @@ namespace UnityEngine
         public static void LogError(object message, Object context) { Write("Error: ", message); }
         public static void LogException(Exception e) { Write("Exception: ", e); }
         public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
     }
 
     public static class PlayerPrefs
@@ -141,7 +131,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out JsonNode v) && v.GetValueKind() == JsonValueKind.Number ? (float)v.GetValue<double>() : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out JsonNode v) && v.GetValueKind() == JsonValueKind.String ? v.GetValue<string>() : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
         /// <summary>Every key and value, for the host's prefs command.</summary>
         public static IEnumerable<KeyValuePair<string, string>> All() { return Values.Select(p => new KeyValuePair<string, string>(p.Key, p.Value?.ToJsonString())); }
@@ -194,11 +183,6 @@ namespace UnityEngine
             catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message); }
         }
 
-        public static void FromJsonOverwrite(string json, object target)
-        {
-            object source = FromJson(json, target.GetType());
-            foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) f.SetValue(target, f.GetValue(source));
-        }
     }
 
     public class TextAsset : Object
@@ -208,11 +192,6 @@ namespace UnityEngine
         internal TextAsset(byte[] data) { bytes = data; text = System.Text.Encoding.UTF8.GetString(data); }
         public string text { get; private set; }
         public byte[] bytes { get; private set; }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
     }
 
     public static class Resources
@@ -259,14 +238,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object
-        {
-            var request = new ResourceRequest { asset = Load<T>(path) };
-            request.Complete();
-            return request;
-        }
-
-        public static void UnloadUnusedAssets() { }
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, A = 97, D = 100, LeftArrow = 276, RightArrow = 275, UpArrow = 273, DownArrow = 274, Mouse0 = 323 }
@@ -292,16 +263,10 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; set; }
         public static Touch[] touches { get { return touchList; } set { touchList = value ?? new Touch[0]; } }
         public static int touchCount { get { return touchList.Length; } }
-        public static bool touchSupported { get { return true; } }
-        public static bool multiTouchEnabled { get; set; }
         public static Touch GetTouch(int index) { return touchList[index]; }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool GetKey(KeyCode key) { return held.Contains(key) || down.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return mouseDown[button]; }
-        public static bool GetMouseButtonUp(int button) { return mouseUp[button]; }
-        public static bool GetMouseButton(int button) { return mouseHeld[button] || mouseDown[button]; }
-        public static float GetAxis(string axis) { return 0f; }
 
         internal static void Clear()
         {

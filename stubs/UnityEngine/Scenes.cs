@@ -59,7 +59,6 @@ namespace UnityEngine.Networking
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
         public string error { get; private set; }
-        public long responseCode { get; private set; }
 
         public UnityWebRequestAsyncOperation Send() { return SendWebRequest(); }
 
@@ -74,9 +73,8 @@ namespace UnityEngine.Networking
                 {
                     response = await client.SendAsync(new HttpRequestMessage(new HttpMethod(method), url));
                     downloadHandler.data = await response.Content.ReadAsByteArrayAsync();
-                    responseCode = (long)response.StatusCode;
-                    isHttpError = responseCode >= 400;
-                    if (isHttpError) error = "HTTP/1.1 " + responseCode + " " + response.ReasonPhrase;
+                    isHttpError = (int)response.StatusCode >= 400;
+                    if (isHttpError) error = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
                 catch (Exception e)
                 {

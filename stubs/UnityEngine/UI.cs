@@ -33,8 +33,6 @@ namespace UnityEngine.Events
         List<UnityAction> listeners = new List<UnityAction>();
         internal override UnityEventBase CloneFor(Func<object, object> remap) { var e = (UnityEvent)MemberwiseClone(); e.listeners = Remapped(listeners, remap); return e; }
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
     }
 
@@ -43,8 +41,6 @@ namespace UnityEngine.Events
         List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         internal override UnityEventBase CloneFor(Func<object, object> remap) { var e = (UnityEvent<T0>)MemberwiseClone(); e.listeners = Remapped(listeners, remap); return e; }
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke(T0 arg) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg); }
     }
 }
@@ -64,8 +60,6 @@ namespace UnityEngine.EventSystems
 
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
@@ -86,8 +80,6 @@ namespace UnityEngine.EventSystems
 
         public GameObject currentSelectedGameObject { get; private set; }
         public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
-        public bool IsPointerOverGameObject() { return false; }
-        public bool IsPointerOverGameObject(int pointerId) { return false; }
     }
 }
 
@@ -99,10 +91,6 @@ namespace UnityEngine
     {
         public Camera worldCamera { get; set; }
         public RenderMode renderMode { get; set; }
-        public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
-        public float planeDistance { get; set; } = 100f;
-        public float scaleFactor { get; set; } = 1f;
     }
 
     public class CanvasGroup : Component
@@ -113,7 +101,6 @@ namespace UnityEngine
     }
 
     public class GUIStyle { public GUIStyle() { } public GUIStyle(GUIStyle other) { } public int fontSize { get; set; } }
-    public class GUIContent { public string text; public GUIContent(string text) { this.text = text; } }
     public sealed class GUILayoutOption { }
 
     public static class GUI
@@ -151,7 +138,6 @@ namespace UnityEngine.UI
         public Color color { get; set; } = Color.white;
         public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color = new Color(color.r, color.g, color.b, alpha); }
     }
 
     public class MaskableGraphic : Graphic { }
@@ -168,16 +154,12 @@ namespace UnityEngine.UI
         public Sprite sprite { get; set; }
         public Type type { get; set; }
         public float fillAmount { get; set; } = 1f;
-        public bool preserveAspect { get; set; }
-        public void SetNativeSize() { }
     }
 
-    public class RawImage : MaskableGraphic { public Texture texture { get; set; } }
 
     public class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
         public Image image { get { return GetComponent<Image>(); } set { } }
     }
 
@@ -188,14 +170,6 @@ namespace UnityEngine.UI
         public void OnPointerClick(PointerEventData eventData) { if (isActiveAndEnabled && interactable) onClick.Invoke(); }
     }
 
-    public class Toggle : Selectable
-    {
-        public class ToggleEvent : Events.UnityEvent<bool> { }
-        bool on;
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-        public bool isOn { get { return on; } set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
-    }
-
     public class Slider : Selectable
     {
         public class SliderEvent : Events.UnityEvent<float> { }
@@ -203,14 +177,12 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
         public float minValue { get; set; }
         public float maxValue { get; set; } = 1f;
-        public bool wholeNumbers { get; set; }
         public float value
         {
             get { return current; }
             set
             {
                 float v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers) v = Mathf.Round(v);
                 if (v == current) return;
                 current = v;
                 onValueChanged.Invoke(v);
@@ -222,23 +194,15 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour
     {
         public RectTransform content { get; set; }
-        public RectTransform viewport { get; set; }
         public bool vertical { get; set; } = true;
         public bool horizontal { get; set; }
         public Vector2 velocity { get; set; }
         public Vector2 normalizedPosition { get; set; } = new Vector2(0f, 1f);
         public float verticalNormalizedPosition { get { return normalizedPosition.y; } set { normalizedPosition = new Vector2(normalizedPosition.x, value); } }
-        public float horizontalNormalizedPosition { get { return normalizedPosition.x; } set { normalizedPosition = new Vector2(value, normalizedPosition.y); } }
-        public void StopMovement() { velocity = Vector2.zero; }
     }
 
     public class CanvasScaler : UIBehaviour { public Vector2 referenceResolution { get; set; } = new Vector2(1080, 1920); }
     public class GraphicRaycaster : UIBehaviour { }
-    public class LayoutElement : UIBehaviour { public float preferredHeight { get; set; } public float preferredWidth { get; set; } }
-    public class VerticalLayoutGroup : UIBehaviour { }
-    public class HorizontalLayoutGroup : UIBehaviour { }
-    public class ContentSizeFitter : UIBehaviour { }
-    public class Mask : UIBehaviour { }
 }
 
 namespace TMPro
@@ -249,7 +213,6 @@ namespace TMPro
     {
         public string text { get; set; } = "";
         public float fontSize { get; set; } = 36f;
-        public void SetText(string value) { text = value; }
     }
 
     public class TextMeshProUGUI : TMP_Text { }
