@@ -1,6 +1,4 @@
-// Stand-in for the Facebook SDK (Facebook.Unity): Init completes on the next frame; app events are
-// recorded in FB.Recorded and logged.
-using System;
+// Stand-in for the Facebook SDK (Facebook.Unity): app events are recorded in FB.Recorded and logged.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,23 +7,6 @@ namespace Facebook.Unity
     public static class FB
     {
         public static List<string> Recorded = new List<string>();
-
-        public static bool IsInitialized { get; private set; }
-
-        public static void Init(Action onInit = null)
-        {
-            World.Post(() =>
-            {
-                IsInitialized = true;
-                Debug.Log("FB initialized");
-                if (onInit != null) onInit();
-            });
-        }
-
-        public static void ActivateApp()
-        {
-            Debug.Log("FB.ActivateApp");
-        }
 
         public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
         {

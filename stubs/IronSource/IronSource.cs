@@ -119,7 +119,6 @@ public class IronSourcePlacement
         this.rewardAmount = rewardAmount;
     }
 
-    public string getPlacementName() { return placementName; }
     public string getRewardName() { return rewardName; }
     public int getRewardAmount() { return rewardAmount; }
 }

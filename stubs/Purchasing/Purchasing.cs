@@ -31,7 +31,6 @@ namespace UnityEngine.Purchasing
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IStoreListener
@@ -166,10 +165,6 @@ namespace UnityEngine.Purchasing
                         listener.ProcessPurchase(new PurchaseEventArgs(product));
                     }
                 });
-            }
-
-            public void ConfirmPendingPurchase(Product product)
-            {
             }
 
             public T GetExtension<T>() where T : IStoreExtension
