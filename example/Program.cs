@@ -18,6 +18,7 @@ namespace Example
                 if (line.Trim() == "quit") break;
                 Host.Execute(line);
             }
+            World.Quit();
             return 0;
         }
     }

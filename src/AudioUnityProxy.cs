@@ -141,6 +141,10 @@ public class AudioUnityProxy : AudioBaseProxy
         {
             string chunkId = Encoding.ASCII.GetString(bytes, pos, 4);
             int chunkSize = BitConverter.ToInt32(bytes, pos + 4);
+            if (chunkSize < 0)
+            {
+                break;
+            }
             if (chunkId == "fmt ")
             {
                 channels = BitConverter.ToInt16(bytes, pos + 10);

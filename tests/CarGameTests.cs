@@ -61,6 +61,7 @@ namespace Tests
         public void MainSceneRunsASecondWithoutErrors()
         {
             StartRun();
+            Assert.True(Logged("params: name=StartButton"));
             World.Run(1f);
             Assert.Equal("Main", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.DoesNotContain(World.Logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
@@ -302,6 +303,7 @@ namespace Tests
             UiManager ui = One<UiManager>();
             Host.Key(KeyCode.Escape);
             Assert.True(Active("ExitPanel"));
+            Assert.Null(Go("DialogConfirm(Clone)"));
             Host.Key(KeyCode.Escape);
             Assert.False(Active("ExitPanel"));
             Assert.Equal("main", ui.gameState);
@@ -323,6 +325,9 @@ namespace Tests
             Assert.False(Active("PausePanel"));
             Assert.Equal(1f, Time.timeScale);
             Assert.True(Music[0].isPlaying);
+            float roadZ = Go("Road1").transform.position.z;
+            World.Run(0.5f);
+            Assert.NotEqual(roadZ, Go("Road1").transform.position.z);
         }
 
         [Fact]
@@ -461,6 +466,9 @@ namespace Tests
             }
             Assert.Equal(1, PlayerPrefs.GetInt("Is Car2"));
             Assert.Equal(2, PlayerPrefs.GetInt("CARNUM"));
+            Host.Click("GarageBack");
+            Host.Click("StartButton");
+            Assert.Equal("PlayerCar2(Clone)", One<SpawnCar>().nowCar.name);
 
             Boot();
             Assert.Equal("PlayerCar2(Clone)", One<SpawnCar>().nowCar.name);

@@ -72,6 +72,9 @@ namespace Tests
             PlayerDataModel data = SingletonMono<PlayerDataService>.Instance.GetPlayerData();
             data.RemoveAds = true;
             data.SongData.Add(new PlayerSongModel { id = "neon_drive", score = 1200 });
+            World.Quit();
+            Application.persistentDataPath = DataPath;
+            Assert.True(JsonUtility.FromJson<PlayerDataModel>(PlayerPrefs.GetString("player_data")).RemoveAds);
             SingletonMono<PlayerDataService>.Instance.SetInfoBuyIap("vip_month", 30);
 
             Boot();

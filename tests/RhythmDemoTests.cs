@@ -206,6 +206,18 @@ namespace Tests
         }
 
         [Fact]
+        public void SongFileWithANegativeChunkSizeLoadsAnEmptyClip()
+        {
+            string wav = Path.Combine(DataPath, "bad.wav");
+            byte[] bytes = File.ReadAllBytes(Path.Combine(SongFolder, "audio.wav"));
+            BitConverter.GetBytes(-8).CopyTo(bytes, 16);
+            File.WriteAllBytes(wav, bytes);
+            AudioManager audio = new GameObject("AudioManager").AddComponent<AudioManager>();
+            audio.InitialMusicLocalSong(wav, true);
+            Assert.Equal(0f, audio.GetDurationClip());
+        }
+
+        [Fact]
         public void OtherGameUtilsCalls()
         {
             Assert.Equal("MySong1.mid", GameUtils.GetValidFileName(" My Song #1.mid"));

@@ -29,7 +29,6 @@ namespace Example
 
         public static void Build()
         {
-            UiRoot.Build(false);
             new GameObject("EventSystem").AddComponent<EventSystem>();
 
             // The game manager first: MusicalGenerate.Start must run before SongSelectMenu loads the keys.
@@ -314,6 +313,8 @@ namespace Example
             selectCar.coinText = garageCoins;
             selectCar.lightObjectUp = Obj("LightUp", garage.transform, Vector3.zero).AddComponent<Animator>();
             ui.shopBack = Back(garage.transform, "GarageBack", garage, ui);
+            ui.shopBack.onClick.AddListener(spawnCar.spawnNew);
+            foreach (Button button in startPanel.GetComponentsInChildren<Button>(true)) button.onClick.AddListener(() => ui.LogClick(button.name));
 
             // Game over: revive by video, or skip to the result (Restart shows it with an interstitial).
             GameObject gameOver = UiRoot.NewUI("GameOverPanel", c);

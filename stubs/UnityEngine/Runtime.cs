@@ -63,7 +63,7 @@ namespace UnityEngine
         public static string dataPath { get { return Path.GetDirectoryName(Resources.Root); } }
         /// <summary>True once Quit was called; the host stops then.</summary>
         public static bool quitRequested { get; internal set; }
-        public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
+        public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); World.Quit(); }
     }
 
     public static class Screen

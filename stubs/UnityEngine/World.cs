@@ -33,6 +33,7 @@ namespace UnityEngine
         static AsyncOperation pendingOperation;
         static int sceneHandle;
         static string activeScene = "";
+        static bool quitSent;
 
         /// <summary>Every Debug line of this world.</summary>
         public static readonly List<string> Logs = new List<string>();
@@ -60,6 +61,7 @@ namespace UnityEngine
             Time.Reset(); Input.Clear(); PlayerPrefs.Reload();
             Application.isPlaying = true;
             Application.quitRequested = false;
+            quitSent = false;
         }
 
         public static void RegisterScene(string name, Action build)
@@ -272,6 +274,14 @@ namespace UnityEngine
         {
             foreach (Component c in AllComponents())
                 if (c is MonoBehaviour b && b.isActiveAndEnabled) Call(b, method, args);
+        }
+
+        /// <summary>The application ends: OnApplicationQuit to every active script, once a run.</summary>
+        public static void Quit()
+        {
+            if (quitSent) return;
+            quitSent = true;
+            Broadcast("OnApplicationQuit");
         }
 
         internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
