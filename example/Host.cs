@@ -11,7 +11,7 @@ namespace Example
 {
     public static class Host
     {
-        /// <summary>A fresh world with the scenes of one game ("car" or "demo"), at Splash.</summary>
+        /// <summary>A fresh world with the scenes of one game ("car", "demo" or "iap"), at Splash.</summary>
         public static void Start(string game)
         {
             World.Reset();

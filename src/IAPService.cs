@@ -36,7 +36,11 @@ public class IAPService : Singleton<IAPService>
     public void Init(List<string> listProductIDConsumable = null, List<string> listProductIDNonConsumable = null, List<string> listSubscriptionId = null, Action<bool> onComplete = null)
     {
         if (isInit)
+        {
+            if (onComplete != null)
+                onComplete(true);
             return;
+        }
 
         IAPUnity.Instance.Init(listProductIDConsumable, listProductIDNonConsumable, listSubscriptionId);
         this.onInitProccess = onComplete;

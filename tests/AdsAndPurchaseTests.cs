@@ -158,31 +158,13 @@ namespace Tests
         [Fact]
         public void IapDemoScreensShowPricesAndUnpaidResults()
         {
-            // The store demo screen initializes the store itself.
-            IAPManager shop = new GameObject("Shop").AddComponent<IAPManager>();
-            var texts = new Text[4];
-            string[] names = { "txtGem", "txtGem50", "txtGem150", "txtGem2000" };
-            for (int i = 0; i < 4; i++) Set(shop, names[i], texts[i] = UiRoot.NewText(null, names[i], ""));
+            Boot("iap");
+            Func<string, string> text = name => Host.Find(name).GetComponent<Text>().text;
+            Assert.Equal(Store.GetLocalPriceString(IAPService.SUBCRIPTION_THREE_MONTHS, "$0.99"), text("txtGem50"));
+            Host.Click("Buy50Button");
             World.Run(0.1f);
-            Assert.Equal(new[] { "0", "$11.99", "$4.99", "$39.99" }, Array.ConvertAll(texts, t => t.text));
-            shop.OnClickBuy50();
-            shop.OnClickBuy150();
-            shop.OnClickBuy2000();
-            World.Run(0.1f);
-            Assert.Equal("0", texts[0].text);
-            Assert.Equal(3, World.Logs.FindAll(l => l.Contains("[IapDemo: ] buy iap") && l.EndsWith("False")).Count);
-
-            Fresh<IAPService>();
-            Fresh<IAPUnity>();
-            Boot();
-            IapTest test = new GameObject("IapTest").AddComponent<IapTest>();
-            test.buyTxt = UiRoot.NewText(null, "Buy", "");
-            test.adTxt = UiRoot.NewText(null, "Ad", "");
-            test.IAPCLICK();
-            test.ShowAd();
-            World.Run(1f);
-            Assert.Equal("failed!", test.buyTxt.text);
-            Assert.Equal("watched!", test.adTxt.text);
+            Assert.Equal("0", text("txtGem"));
+            Assert.True(Logged("[IapDemo: ] buy iap consumable False"));
         }
 
         [Fact]

@@ -25,7 +25,7 @@ namespace Tests
             try { Directory.Delete(DataPath, true); } catch (IOException) { }
         }
 
-        /// <summary>The host's start for one game ("car" or "demo"), run until Splash has loaded the next scene.</summary>
+        /// <summary>The host's start for one game ("car", "demo" or "iap"), run until Splash has loaded the next scene.</summary>
         protected static void Boot(string game = "car")
         {
             Example.Host.Start(game);

@@ -107,7 +107,7 @@ namespace Example
         }
 
         /// <summary>An inspector value of a serialized private field.</summary>
-        static void Set(object target, string field, object value)
+        internal static void Set(object target, string field, object value)
         {
             target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }
