@@ -38,8 +38,6 @@ namespace UnityEngine
         public static readonly List<string> Logs = new List<string>();
         /// <summary>Debug lines also go to standard output.</summary>
         public static bool Echo;
-        /// <summary>Raised when an exception escapes a script callback.</summary>
-        public static bool ThrowExceptions;
 
         public static IEnumerable<GameObject> LiveObjects() { return objects.Where(g => !g.destroyed && !g.IsAsset).ToList(); }
 
@@ -186,7 +184,6 @@ namespace UnityEngine
         static void Report(Exception e)
         {
             Debug.LogException(e);
-            if (ThrowExceptions) throw new Exception("Script exception", e);
         }
 
         /// <summary>Runs an action at the start of the next frame.</summary>
@@ -320,12 +317,10 @@ namespace UnityEngine
         static bool Ready(Coroutine co, bool endOfFrame)
         {
             object w = co.waitFor;
-            if (w is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame) return false;
             if (w is WaitForSeconds) return Time.time >= co.resumeAt - 1e-5f;
             if (w is Coroutine inner) return inner.done;
             if (w is AsyncOperation op) return op.isDone;
-            if (w is CustomYieldInstruction cy) return !cy.keepWaiting;
             return true;
         }
 
@@ -431,42 +426,10 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float seconds;
-        float until = -1f;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (until < 0f) until = Time.realtimeSinceStartup + seconds;
-                if (Time.realtimeSinceStartup < until - 1e-5f) return true;
-                until = -1f;
-                return false;
-            }
-        }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         bool done;
         public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
-        internal void Complete() { done = true; completed?.Invoke(this); }
+        internal void Complete() { done = true; }
     }
 }
