@@ -4,7 +4,6 @@
 // the host set), ParticleSystem, TextMesh, AudioSource (time advances while playing) and AudioClip.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -23,7 +22,6 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
         public Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(transform.lossyScale, size)); } }
     }
 
@@ -39,9 +37,6 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity { get; set; }
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
         public bool freezeRotation { get; set; }
     }
 
@@ -54,8 +49,6 @@ namespace UnityEngine
             var key = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
             if (ignore) ignored.Add(key); else ignored.Remove(key);
         }
-
-        public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, ~0); }
 
         /// <summary>True when the segment crosses the box of an active collider on a layer in the mask
         /// (as in the engine, a collider the segment starts inside is not hit).</summary>
@@ -104,7 +97,6 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Vector2 point { get; internal set; }
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
@@ -122,7 +114,7 @@ namespace UnityEngine
                 Vector2 p = origin;
                 for (float walked = 0f; walked <= Math.Min(distance, 100f); walked += 0.01f, p += step)
                 {
-                    if (c.OverlapPoint(p)) { results[n++] = new RaycastHit2D { collider = c, point = p }; break; }
+                    if (c.OverlapPoint(p)) { results[n++] = new RaycastHit2D { collider = c }; break; }
                     if (step == Vector2.zero) break;
                 }
             }
@@ -133,10 +125,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main { get { return GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>(); } }
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public float depth { get; set; }
 
         /// <summary>Orthographic mapping of the screen onto the camera's view.</summary>
         public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -151,28 +140,20 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public float intensity { get; set; } = 1f;
-        public Color color { get; set; } = Color.white;
-        public float range { get; set; } = 10f;
     }
 
-    public class Texture : Object { public int width { get; set; } public int height { get; set; } }
-    public class Texture2D : Texture { public Texture2D(int width, int height) { this.width = width; this.height = height; } }
+    public class Texture : Object { }
+    public class Texture2D : Texture { public Texture2D(int width, int height) { } }
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; set; }
-        public Rect rect { get; set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite(); }
     }
 
     public class Material : Object
     {
         readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         public Material() { }
-        public Material(Material source) { name = source?.name; color = source?.color ?? Color.white; }
-        public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
         public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
         public Vector2 GetTextureOffset(string name) { return offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero; }
     }
@@ -184,7 +165,6 @@ namespace UnityEngine
         /// <summary>The shared material; reading material gives this renderer its own copy, as the engine does.</summary>
         public Material sharedMaterial { get { return mat; } set { mat = value; } }
         public Material material { get { return mat; } set { mat = value; } }
-        public Material[] materials { get { return new[] { mat }; } set { mat = value.FirstOrDefault(); } }
     }
 
     public class MeshRenderer : Renderer { }
@@ -192,25 +172,22 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public class TextMesh : Component
     {
         public string text { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public struct AnimatorStateInfo
     {
         internal string state;
         public bool IsName(string name) { return state == name; }
-        public float normalizedTime { get; internal set; }
     }
 
     public class Animator : Behaviour
     {
-        /// <summary>Every trigger, bool and play call, in order, for the host and tests to read.</summary>
+        /// <summary>Every trigger and bool call, in order, for the host and tests to read.</summary>
         public readonly List<string> Records = new List<string>();
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly HashSet<string> triggers = new HashSet<string>();
@@ -221,33 +198,21 @@ namespace UnityEngine
         public void SetTrigger(string name) { triggers.Add(name); Records.Add("trigger " + name); }
         public void ResetTrigger(string name) { triggers.Remove(name); Records.Add("reset " + name); }
         public void SetBool(string name, bool value) { bools[name] = value; Records.Add("bool " + name + " " + value); }
-        public void SetFloat(string name, float value) { Records.Add("float " + name + " " + value); }
-        public void Play(string state) { CurrentState = state; Records.Add("play " + state); }
-        public void Play(string state, int layer, float normalizedTime) { Play(state); }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = CurrentState }; }
     }
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public int PlayCount { get; private set; }
-        public void Play() { isPlaying = true; PlayCount++; }
-        public void Play(bool withChildren) { Play(); }
-        public void Stop() { isPlaying = false; }
-        public void Stop(bool withChildren) { Stop(); }
-        public void Clear() { }
+        public void Play() { }
     }
 
     public class AudioClip : Object
     {
         public float length { get; private set; }
-        public int samples { get; private set; }
-        public int frequency { get; private set; }
-        public int channels { get; private set; }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = (float)lengthSamples / frequency };
+            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
         }
     }
 
@@ -264,14 +229,11 @@ namespace UnityEngine
         public bool playOnAwake { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
-        public int PlayCount { get; private set; }
         public float time { get { return position; } set { position = Mathf.Clamp(value, 0f, clip != null ? clip.length : 0f); } }
 
         void Awake() { if (playOnAwake) Play(); }
-        public void Play() { if (clip == null) return; if (!paused) position = 0f; paused = false; isPlaying = true; PlayCount++; }
-        public void Play(ulong delay) { Play(); }
-        public void PlayOneShot(AudioClip oneShot) { PlayCount++; }
-        public void PlayOneShot(AudioClip oneShot, float volumeScale) { PlayCount++; }
+        public void Play() { if (clip == null) return; if (!paused) position = 0f; paused = false; isPlaying = true; }
+        public void PlayOneShot(AudioClip oneShot) { }
         public void Pause() { if (isPlaying) { paused = true; isPlaying = false; } }
         public void UnPause() { if (paused) { paused = false; isPlaying = true; } }
         public void Stop() { isPlaying = false; paused = false; position = 0f; }
