@@ -107,7 +107,7 @@ namespace Tests
             World.Run(10f);
             Vector3 p = cam.transform.position;
             Near(-10f, p.x); Near(5f, p.y); Near(10f, p.z);
-            Near(1f, Vector3.Dot(cam.transform.forward, (target.position - p).normalized));
+            Near(1f, Vector3.Dot(cam.transform.rotation * Vector3.forward, (target.position - p).normalized));
             cam.setFade();
             Assert.True(cam.faded.activeSelf);
         }

@@ -153,10 +153,10 @@ namespace Tests
         public void AlertRisesFadesHidesAndItsItemIsReused()
         {
             Scene();
-            UIAlert alert = ui.GetComponentInChildren<UIAlert>();
+            UIAlert alert = ui.gameObject.GetComponentInChildren<UIAlert>();
             alert.ShowAlertMessage("Failed", AlertType.Error);
             World.Run(0.5f);
-            AlertItem item = alert.popupNoticeGroup.GetComponentInChildren<AlertItem>();
+            AlertItem item = alert.popupNoticeGroup.gameObject.GetComponentInChildren<AlertItem>();
             Assert.Equal("Failed", item.label.text);
             Assert.Equal(Color.red.r, item.label.color.r);
             Assert.Equal(Color.red.g, item.label.color.g);
@@ -177,7 +177,7 @@ namespace Tests
         public void SystemMessagesScrollOffTheLineInTurn()
         {
             Scene();
-            UIAlert alert = ui.GetComponentInChildren<UIAlert>();
+            UIAlert alert = ui.gameObject.GetComponentInChildren<UIAlert>();
             Assert.False(alert.horizontalRectPanel.gameObject.activeSelf);
             alert.AddSystemMessage("first");
             alert.AddSystemMessage("second");
@@ -229,7 +229,7 @@ namespace Tests
         public void TransitionReachesTheOverlayAtOnceOrAfterTheWait()
         {
             Scene();
-            CanvasGroup overlay = ui.GetComponentInChildren<TransitionController>().overlay;
+            CanvasGroup overlay = ui.gameObject.GetComponentInChildren<TransitionController>().overlay;
             GameGlobalServices services = SingletonMono<GameGlobalServices>.Instance;
             Assert.False(overlay.gameObject.activeSelf);
             services.ShowHideTransition(0.05f, TransitionShowHideEffect.ShowImmediately);
