@@ -19,13 +19,11 @@ namespace UnityEngine
         public static float smoothDeltaTime { get { return deltaTime; } }
         public static float time { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static int frameCount { get; private set; }
 
-        internal static void Reset() { timeScale = 1f; deltaTime = 0f; time = 0f; realtimeSinceStartup = 0f; frameCount = 0; }
+        internal static void Reset() { timeScale = 1f; deltaTime = 0f; time = 0f; realtimeSinceStartup = 0f; }
 
         internal static void Advance()
         {
-            frameCount++;
             deltaTime = World.FrameTime * timeScale;
             time += deltaTime;
             realtimeSinceStartup += World.FrameTime;
@@ -45,7 +43,6 @@ namespace UnityEngine
         static string persistentPath;
         public static bool isPlaying { get; internal set; }
         public static int targetFrameRate { get; set; } = -1;
-        public static string version { get; set; } = "1.0";
         /// <summary>Set by the host or by GAME_DATA_PATH; defaults to a folder under the user's local data.</summary>
         public static string persistentDataPath
         {
@@ -72,8 +69,6 @@ namespace UnityEngine
         public static int height { get; set; } = 1920;
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
-
     public static class Debug
     {
         static void Write(string prefix, object message)
@@ -84,13 +79,9 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
-        public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
         public static void LogError(object message) { Write("Error: ", message); }
-        public static void LogError(object message, Object context) { Write("Error: ", message); }
         public static void LogException(Exception e) { Write("Exception: ", e); }
-        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
     }
 
     public static class PlayerPrefs
@@ -128,7 +119,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { Set(key, JsonValue.Create(value)); }
         public static void SetString(string key, string value) { Set(key, JsonValue.Create(value)); }
         public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out JsonNode v) && v.GetValueKind() == JsonValueKind.Number ? (int)v.GetValue<double>() : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out JsonNode v) && v.GetValueKind() == JsonValueKind.Number ? (float)v.GetValue<double>() : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out JsonNode v) && v.GetValueKind() == JsonValueKind.String ? v.GetValue<string>() : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteAll() { Values.Clear(); Save(); }
@@ -187,11 +177,8 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset() { }
-        public TextAsset(string text) { this.text = text; bytes = System.Text.Encoding.UTF8.GetBytes(text); }
-        internal TextAsset(byte[] data) { bytes = data; text = System.Text.Encoding.UTF8.GetString(data); }
+        internal TextAsset(byte[] data) { text = System.Text.Encoding.UTF8.GetString(data); }
         public string text { get; private set; }
-        public byte[] bytes { get; private set; }
     }
 
     public static class Resources
@@ -223,7 +210,6 @@ namespace UnityEngine
             return Directory.GetFiles(dir, Path.GetFileName(full) + ".*").OrderBy(f => f).FirstOrDefault();
         }
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
         public static Object Load(string path, Type type)
@@ -248,7 +234,6 @@ namespace UnityEngine
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
         public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
