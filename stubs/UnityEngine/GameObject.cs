@@ -14,7 +14,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool keepOnLoad;
         internal bool isAsset;
-        internal int sceneHandle;
         Transform transformComponent;
 
         public string tag { get; set; } = "Untagged";
@@ -39,7 +38,6 @@ namespace UnityEngine
 
         public Transform transform { get { return transformComponent; } }
         public GameObject gameObject { get { return this; } }
-        public SceneManagement.Scene scene { get { return new SceneManagement.Scene(World.SceneName(sceneHandle), sceneHandle); } }
 
         public bool activeInHierarchy
         {

@@ -7,25 +7,19 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
     public struct Scene
     {
-        internal Scene(string name, int handle) { this.name = name; this.handle = handle; }
+        internal Scene(string name) { this.name = name; }
         public string name { get; }
-        public int handle { get; }
         public int buildIndex { get { return World.SceneIndex(name); } }
-        public bool isLoaded { get { return name == World.ActiveScene; } }
     }
 
     public static class SceneManager
     {
-        public static Scene GetActiveScene() { return new Scene(World.ActiveScene, 0); }
+        public static Scene GetActiveScene() { return new Scene(World.ActiveScene); }
         public static void LoadScene(string sceneName) { World.RequestScene(sceneName); }
         public static void LoadScene(int sceneBuildIndex) { World.RequestScene(World.SceneByIndex(sceneBuildIndex)); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(sceneName); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return World.RequestScene(sceneName); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return World.RequestScene(World.SceneByIndex(sceneBuildIndex)); }
     }
 }
 
@@ -34,13 +28,9 @@ namespace UnityEngine.Networking
     public class DownloadHandler
     {
         public byte[] data { get; internal set; }
-        public string text { get { return data == null ? null : System.Text.Encoding.UTF8.GetString(data); } }
     }
 
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     public class UnityWebRequest : IDisposable
     {
@@ -55,7 +45,6 @@ namespace UnityEngine.Networking
         public string url { get; set; }
         public string method { get; set; }
         public DownloadHandler downloadHandler { get; set; }
-        public bool isDone { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
         public string error { get; private set; }
@@ -65,7 +54,7 @@ namespace UnityEngine.Networking
         /// <summary>Sends on a worker; the operation completes on the frame after the answer comes.</summary>
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            var op = new UnityWebRequestAsyncOperation { webRequest = this };
+            var op = new UnityWebRequestAsyncOperation();
             System.Threading.Interlocked.Increment(ref inFlight);
             Task.Run(async () =>
             {
@@ -81,7 +70,7 @@ namespace UnityEngine.Networking
                     isNetworkError = true;
                     error = e.InnerException?.Message ?? e.Message;
                 }
-            }).ContinueWith(t => { World.PostFromThread(() => { isDone = true; op.Complete(); }); System.Threading.Interlocked.Decrement(ref inFlight); });
+            }).ContinueWith(t => { World.PostFromThread(() => op.Complete()); System.Threading.Interlocked.Decrement(ref inFlight); });
             return op;
         }
 

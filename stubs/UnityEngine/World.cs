@@ -31,7 +31,6 @@ namespace UnityEngine
         static int building;
         static string pendingScene;
         static AsyncOperation pendingOperation;
-        static int sceneHandle;
         static string activeScene = "";
 
         /// <summary>Every Debug line of this world.</summary>
@@ -81,7 +80,6 @@ namespace UnityEngine
         }
 
         internal static Object LoadPrefab(string path) { return prefabs.TryGetValue(path, out Object o) ? o : null; }
-        internal static string SceneName(int handle) { return activeScene; }
         internal static int SceneIndex(string name) { return sceneOrder.IndexOf(name); }
         internal static string SceneByIndex(int index) { return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : null; }
         internal static string ActiveScene { get { return activeScene; } }
@@ -93,7 +91,6 @@ namespace UnityEngine
             foreach (GameObject go in objects.Where(g => !g.destroyed && !g.IsAsset && g.transform.parent == null && !g.keepOnLoad).ToList())
                 DestroyNow(go);
             activeScene = name;
-            sceneHandle++;
             int first = objects.Count;
             building++;
             try { build(); }
@@ -109,7 +106,7 @@ namespace UnityEngine
             return pendingOperation;
         }
 
-        internal static void Register(GameObject go) { go.sceneHandle = sceneHandle; objects.Add(go); }
+        internal static void Register(GameObject go) { objects.Add(go); }
 
         internal static void ComponentAdded(Component c)
         {
