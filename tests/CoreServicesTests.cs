@@ -58,7 +58,7 @@ namespace Tests
             Boot();
             foreach (SplashLoadingStatus step in Enum.GetValues(typeof(SplashLoadingStatus)))
                 if (step != SplashLoadingStatus.None) Assert.Contains("Splash - " + step, World.Logs);
-            Assert.Equal(15, FirebaseRemoteConfig.GetValue("frenzy_combo_count").LongValue);
+            Assert.Equal("15", FirebaseRemoteConfig.GetValue("frenzy_combo_count").StringValue);
             Assert.Equal("50,100,150,200,300", FirebaseRemoteConfig.GetValue("daily_reward_coins").StringValue);
             Assert.True(SingletonMono<FirebaseManager>.Instance.GetBoolValueRemoteConfig("IsInterstitialEnable"));
             // InterstitialManager's OnRemoteFetchComplete handler ran.

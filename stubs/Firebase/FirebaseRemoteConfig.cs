@@ -23,16 +23,6 @@ namespace Firebase.RemoteConfig
                 return s == "true" || s == "1" || s == "yes" || s == "on" || s == "y" || s == "t";
             }
         }
-
-        public long LongValue
-        {
-            get { long l; return long.TryParse(StringValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out l) ? l : 0; }
-        }
-
-        public double DoubleValue
-        {
-            get { double d; return double.TryParse(StringValue, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : 0; }
-        }
     }
 
     public static class FirebaseRemoteConfig
