@@ -2,16 +2,14 @@ using Evvezo.Utils;
 using UnityEngine;
 
 /// <summary>
-/// Plays the song of the rhythm demo and the menu music through the AudioBaseProxy of loadType.
+/// Plays the song of the rhythm demo through the AudioBaseProxy of loadType.
 /// Lives in the scene, so its audio stops when the scene unloads.
 /// </summary>
 public class AudioManager : SingletonMono<AudioManager>
 {
     public AudioLoadType loadType = AudioLoadType.Unity;
-    public AudioClip backgroundClip;
 
     AudioBaseProxy proxy;
-    AudioSource backgroundSource;
 
     AudioBaseProxy Proxy
     {
@@ -43,10 +41,6 @@ public class AudioManager : SingletonMono<AudioManager>
 
     public void PlayMainGameAudio()
     {
-        if (backgroundSource != null)
-        {
-            backgroundSource.Stop();
-        }
         Proxy.PlayMainGamePlayAudio();
     }
 
@@ -66,21 +60,10 @@ public class AudioManager : SingletonMono<AudioManager>
     }
 
     /// <summary>
-    /// Stops the song and loops the menu music, when one is set.
+    /// Stops the song.
     /// </summary>
     public void PlayBackgroundAudio()
     {
         Proxy.StopMainGamePlayAudio();
-        if (backgroundClip == null)
-        {
-            return;
-        }
-        if (backgroundSource == null)
-        {
-            backgroundSource = gameObject.AddComponent<AudioSource>();
-            backgroundSource.loop = true;
-        }
-        backgroundSource.clip = backgroundClip;
-        backgroundSource.Play();
     }
 }

@@ -229,13 +229,10 @@ namespace Tests
             Assert.Null(GameUtils.CreateUIItem<Image>(prefab, parent));
 
             AudioManager audio = new GameObject("AudioManager").AddComponent<AudioManager>();
-            audio.backgroundClip = AudioClip.Create("menu", 8000, 1, 8000, false);
             audio.InitialMusicLocalSong(Path.Combine(SongFolder, "audio.wav"), true);
             audio.PlayMainGameAudio();
             Assert.Equal("Main", GameUtils.GotoMenuScene());
-            AudioSource[] sources = audio.GetComponents<AudioSource>();
-            Assert.False(sources[0].isPlaying);
-            Assert.True(sources[1].isPlaying && sources[1].loop && sources[1].clip.name == "menu");
+            Assert.False(audio.GetComponent<AudioSource>().isPlaying);
         }
     }
 }
