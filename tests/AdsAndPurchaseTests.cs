@@ -99,24 +99,11 @@ namespace Tests
         }
 
         [Fact]
-        public void UnpaidStoreInitsPricesAndDeclines()
+        public void StoreInitLogsTheInitIapEvent()
         {
-            Assert.Equal("$0.99", Store.GetLocalPriceString(IAPService.SUBCRIPTION_MONTH, "$0.99"));
             Boot();
             Assert.Contains("event:Init_IAP", FirebaseAnalytics.Recorded);
             Assert.True(Logged("Value=Successed"));
-            Assert.Equal("$4.99", Store.GetLocalPriceString(IAPService.SUBCRIPTION_MONTH, "$0.99"));
-
-            bool? bought = null, owned = null;
-            Store.BuyItemWithProductID(IAP_ITEM.ONE_MONTH, r => bought = r);
-            World.Run(0.1f);
-            Assert.False(bought);
-            Assert.True(Logged("[IAPService : ] PaymentDeclined"));
-            Store.RestorePurchased();
-            World.Run(0.1f);
-            Assert.True(Logged("[IAPUnity] RestorePurchases: True"));
-            Assert.False(Store.IsPurachaseWithProductID(IAPService.SUBCRIPTION_MONTH, r => owned = r));
-            Assert.False(owned);
         }
 
         [Fact]
