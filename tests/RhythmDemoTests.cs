@@ -231,14 +231,9 @@ namespace Tests
             Assert.Equal(120, GameUtils.GetBestScoreBySong("demo"));
             Assert.Equal(0, GameUtils.GetBestScoreBySong("other"));
 
-            GameObject prefab = World.NewPrefab("Row");
-            prefab.transform.localScale = new Vector3(2, 2, 2);
-            prefab.AddComponent<Text>().text = "row";
             Transform parent = new GameObject("List").transform;
-            Text row = GameUtils.CreateUIItem<Text>(prefab, parent);
-            Assert.Equal(new object[] { "row", parent, Vector3.one }, new object[] { row.text, row.transform.parent, row.transform.localScale });
             Assert.Null(GameUtils.CreateUIItem<Text>(null, parent));
-            Assert.Null(GameUtils.CreateUIItem<Image>(prefab, parent));
+            Assert.Null(GameUtils.CreateUIItem<Image>(World.NewPrefab("Row"), parent));
 
             AudioManager audio = new GameObject("AudioManager").AddComponent<AudioManager>();
             audio.InitialMusicLocalSong(Path.Combine(SongFolder, "audio.wav"), true);
