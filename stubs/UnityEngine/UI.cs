@@ -83,7 +83,7 @@ namespace UnityEngine
         public float alpha { get; set; } = 1f;
     }
 
-    public class GUIStyle { public GUIStyle() { } public GUIStyle(GUIStyle other) { } public int fontSize { get; set; } }
+    public class GUIStyle { }
     public sealed class GUILayoutOption { }
 
     public static class GUI
@@ -157,7 +157,7 @@ namespace UnityEngine.UI
             get { return current; }
             set { current = Mathf.Clamp(value, minValue, maxValue); }
         }
-        public float normalizedValue { get { return Mathf.Approximately(minValue, maxValue) ? 0f : Mathf.InverseLerp(minValue, maxValue, current); } set { this.value = Mathf.Lerp(minValue, maxValue, value); } }
+        public float normalizedValue { get { return Mathf.Approximately(minValue, maxValue) ? 0f : Mathf.InverseLerp(minValue, maxValue, current); } }
     }
 
     public class ScrollRect : UIBehaviour
