@@ -168,11 +168,11 @@ public class AdsIronSource : AdsProvider {
 	/// A false CanShowInterstitial counts as a failure, so AdHelper moves to the next provider.
 	/// </summary>
 	private void ShowReadyInterstitial () {
+		this.showingInterstitial = false;
 		if (!AdHelper.CanShowInterstitial ()) {
 			OnInterstitialFailed ();
 			return;
 		}
-		this.showingInterstitial = false;
 
 		try {
 			IronSource.Agent.showInterstitial ();
@@ -212,9 +212,12 @@ public class AdsIronSource : AdsProvider {
 			IronSource.Agent.loadInterstitial ();
 		} else {
 			// Out of attempts: both flags are cleared so a later ShowInterstitial can start a
-			// fresh request.
+			// fresh request, and a show request is reported as failed.
 			this.requestingInterstitial = false;
+			bool showRequested = this.showingInterstitial;
 			this.showingInterstitial = false;
+			if (showRequested)
+				this.OnInterstitialFailed ();
 		}
 	}
 

@@ -52,7 +52,7 @@ public class BallRhythmEffect : MonoBehaviour
             index = 0;
         }
 
-        int indexMod = padData.stringIndex % 3;
+        int indexMod = index % 3;
 
         cachePosBegin = ballManager.GetPosBegin(indexMod);
         cachePosEnd = ballManager.GetPosEnd(indexMod);
@@ -69,7 +69,7 @@ public class BallRhythmEffect : MonoBehaviour
 
     public void SetFinishEffect()
     {
-        transform.localPosition = cachePosBegin;
+        transform.position = cachePosBegin;
         
         status = BallRhythmEffectStatus.Finish;
     }

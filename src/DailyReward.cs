@@ -3,6 +3,7 @@ using Firebase.RemoteConfig;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;
@@ -218,7 +219,7 @@ public class DailyReward : MonoBehaviour
                 string date = www.GetResponseHeader("date");
                 Debug.Log(www.GetResponseHeader("date"));
                 // Throws on a missing or differently formatted header, and then no callback runs.
-                DateTime dateTime = DateTime.ParseExact(date, "ddd, dd MMM yyyy HH:mm:ss 'GMT'", null);
+                DateTime dateTime = DateTime.ParseExact(date, "ddd, dd MMM yyyy HH:mm:ss 'GMT'", CultureInfo.InvariantCulture);
                 // Must be set before the callback, which reads didConnect to decide whether to
                 // check days.
                 didConnect = true;
@@ -364,6 +365,8 @@ public class DailyReward : MonoBehaviour
             {
                 day[i].interactable = false;
                 day[i].transform.GetChild(0).GetComponent<Image>().sprite = timeSprite;
+                day[i].transform.GetChild(0).GetComponent<Image>().color = Color.white;
+                day[i].transform.GetChild(0).gameObject.SetActive(true);
             }
         }
 

@@ -262,7 +262,7 @@ public class GameGlobalServices : SingletonMono<GameGlobalServices>
     
     private IEnumerator RoutineSaveFileInOtherThread(string data, string path, bool isEncode)
     {
-        // Any exception from encoding or saving is discarded without a log.
+        // An exception from encoding or saving is logged; the caller still gets no signal.
         try
         {
             string encodedData;
@@ -277,8 +277,9 @@ public class GameGlobalServices : SingletonMono<GameGlobalServices>
         
             FileUtilities.SaveFileOtherThread(System.Text.Encoding.UTF8.GetBytes(encodedData), path);
         }
-        catch
+        catch (System.Exception e)
         {
+            Debug.LogException(e);
         }
         yield break;
     }

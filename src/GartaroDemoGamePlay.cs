@@ -219,7 +219,7 @@ public class GartaroDemoGamePlay : SingletonMono<GartaroDemoGamePlay>
         }
         else
         {
-            OnCancelTouch(touch, lineIndex);
+            OnCancelTouch(touch, touch.lineIndex);
         }
     }
     private void OnPressTouch(GartaroDemoTouchCover touch, int lineIndex)

@@ -79,6 +79,9 @@ public class InterstitialManager : MonoBehaviour
     }
 
     private void OnInterstitalSuccess () {
+        // Each shown interstitial starts the count of games over.
+        this.curGameStart = 0;
+        this.curGameEnd = 0;
         UserPropertiesTracker.Instance.AddInterstitialCount();
     }
 

@@ -23,8 +23,8 @@ public class LineChanging : MonoBehaviour
         RightPosition = new Vector3(0.326f, 0, 0);
         LeftPosition = new Vector3(-0.326f, 0, 0);
         CenterPosition = new Vector3(0, 0, 0);
-        // Taken once on enable, so all lane decisions below use the starting x, not the current
-        // one.
+        // Taken on enable and again at each decision, so the lane decisions below use the x that
+        // the move starts from.
         CurrentPosition = this.gameObject.transform.position;
         Invoke("RandomSwithLine", Random.Range(1, 2));
     }
@@ -36,8 +36,9 @@ public class LineChanging : MonoBehaviour
     }
     public void RandomSwithLine()
     {
-        // Any x other than exactly 0 picks a random direction. At x exactly 0 neither later branch
-        // matches, so no move is scheduled.
+        CurrentPosition = this.gameObject.transform.position;
+        // Any x other than exactly 0 picks a random direction, and so does the center lane, in the
+        // last branch.
         if (CurrentPosition.x > CenterPosition.x || CurrentPosition.x < CenterPosition.x)
         {
             int RandomValue = Random.Range(0, 2);
@@ -60,6 +61,10 @@ public class LineChanging : MonoBehaviour
         else if ((CurrentPosition.x == LeftPosition.x) || CurrentPosition.x < CenterPosition.x)
         {
             InvokeRepeating("MoveRight", 0f, 0.02f);
+        }
+        else
+        {
+            InvokeRepeating(Random.Range(0, 2) == 0 ? "MoveRight" : "MoveLeft", 0f, 0.02f);
         }
     }
     public void MoveRight()
@@ -84,9 +89,11 @@ public class LineChanging : MonoBehaviour
             {
                 transform.position = Vector3.Lerp(transform.position, new Vector3(LeftPosition.x, transform.position.y, transform.position.z), 8 * Time.deltaTime);
             }
-            // Repeating stops only on exact float equality with the target.
-            if (transform.position.x == CenterPosition.x || transform.position.x == LeftPosition.x)
+            // The lerp never lands exactly: within 0.001 of a lane the object is set on it and
+            // repeating stops.
+            if (Mathf.Abs(transform.position.x - CenterPosition.x) < 0.001f || Mathf.Abs(transform.position.x - LeftPosition.x) < 0.001f)
             {
+                transform.position = new Vector3(Mathf.Round(transform.position.x / RightPosition.x) * RightPosition.x, transform.position.y, transform.position.z);
                 CancelInvoke("MoveRight");
                 Invoke("RandomSwithLine", Random.Range(1, 2));
             }
@@ -111,8 +118,9 @@ public class LineChanging : MonoBehaviour
             {
                 transform.position = Vector3.Lerp(transform.position, new Vector3(RightPosition.x, transform.position.y, transform.position.z), 8 * Time.deltaTime);
             }
-            if (transform.position.x == CenterPosition.x || transform.position.x == RightPosition.x)
+            if (Mathf.Abs(transform.position.x - CenterPosition.x) < 0.001f || Mathf.Abs(transform.position.x - RightPosition.x) < 0.001f)
             {
+                transform.position = new Vector3(Mathf.Round(transform.position.x / RightPosition.x) * RightPosition.x, transform.position.y, transform.position.z);
                 CancelInvoke("MoveLeft");
                 Invoke("RandomSwithLine", Random.Range(1, 2));
             }

@@ -129,6 +129,8 @@ public class Logic : MonoBehaviour
 
     public void NextLevel()
     {
+        // The result reports the level just played, before the saved level moves on.
+        ShowResult();
         if (PlayerPrefs.GetString("activedifficulty", "normal") == "normal")
         {
             PlayerPrefs.SetInt("hardlvlunlocked" + PlayerPrefs.GetInt("activelvl"), 1);
@@ -170,7 +172,6 @@ public class Logic : MonoBehaviour
         ui.pausePanel.SetActive(false);
         ui.gameState = "result";
         comboTxt.SetActive(false);
-        ShowResult();
     }
 
     public void ShowResult()

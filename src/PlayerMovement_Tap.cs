@@ -106,9 +106,9 @@ public class PlayerMovement_Tap : MonoBehaviour {
         if (other.name == "Coin")
         {
             other.GetComponent<Animator>().SetTrigger("collect");
+            PlayerPrefs.SetInt("coin", PlayerPrefs.GetInt("coin") + 1);
+            coinTxt.text = PlayerPrefs.GetInt("coin") + "";
         }
-        PlayerPrefs.SetInt("coin", PlayerPrefs.GetInt("coin") + 1);
-        coinTxt.text = PlayerPrefs.GetInt("coin") + "";
     }
 	public void Countinue()
 	{

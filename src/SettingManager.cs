@@ -25,6 +25,13 @@ public class SettingManager : MonoBehaviour {
         {
             SoundMage.sprite = soundOff;
         }
+        if (PlayerPrefs.GetInt("vibrate",0) == 0)
+        {
+            vibrateImage.sprite = vibrateOn;
+        }else
+        {
+            vibrateImage.sprite = vibrateOff;
+        }
     }
 
     public void setSound ()

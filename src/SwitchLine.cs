@@ -41,12 +41,13 @@ public class SwitchLine : MonoBehaviour
 	/// <summary>
 	/// A car in an edge lane can only move to the middle, and only when the probe toward the middle
 	/// finds nothing. A middle car takes the clear side, or a random side when both are clear. If
-	/// both sides are blocked, it stays.
+	/// both sides are blocked, it stays, or ends the glide under way.
 	/// </summary>
 	public void Decide()
 	{
 		// Cancelling first keeps a single repeating Move running, so two glides never compete for
-		// desX.
+		// desX; a glide that no new one replaces goes on at the end.
+		bool gliding = IsInvoking("Move");
 		CancelInvoke("Move");
 		if (cars == null)
 		{
@@ -106,6 +107,10 @@ public class SwitchLine : MonoBehaviour
 					InvokeRepeating("Move", 0f, 0.02f);
 				}
 			}
+		}
+		if (gliding && !IsInvoking("Move"))
+		{
+			InvokeRepeating("Move", 0f, 0.02f);
 		}
 	}
 

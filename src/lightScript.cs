@@ -18,9 +18,9 @@ public class lightScript : MonoBehaviour {
         //when was impact with fireball update light intensity
         if (Impact)
         {
-            // Drop per frame is 49 × 0.0001 / deltaTime, about 0.29 at 60 fps, so the light lasts
-            // roughly 24 frames.
-            gameObject.GetComponent<Light>().intensity -= (1 / Time.deltaTime) * Sqr * 0.0001f;
+            // Drop per second is 49 × 0.0001 × 60 × 60, about 0.29 a frame at 60 fps, so the light
+            // lasts roughly 0.4 s at any frame rate.
+            gameObject.GetComponent<Light>().intensity -= (Time.deltaTime * 60 * 60) * Sqr * 0.0001f;
             if (gameObject.GetComponent<Light>().intensity <= 0)
             {
                 Destroy(gameObject);

@@ -21,9 +21,9 @@ public class lightScriptLong : MonoBehaviour {
         //when was impact with fireball update light intensity
         if (Impact)
         {
-            // Drop per frame is 25 × 0.00005 / deltaTime, about 0.075 at 60 fps, so the light
-            // lasts roughly 67 frames.
-            gameObject.GetComponent<Light>().intensity -= (1 / Time.deltaTime) * Sqr * 0.00005f;
+            // Drop per second is 25 × 0.00005 × 60 × 60, about 0.075 a frame at 60 fps, so the
+            // light lasts roughly 1.1 s at any frame rate.
+            gameObject.GetComponent<Light>().intensity -= (Time.deltaTime * 60 * 60) * Sqr * 0.00005f;
             if (gameObject.GetComponent<Light>().intensity <= 0)
             {
                 Destroy(gameObject);

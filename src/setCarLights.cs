@@ -77,7 +77,7 @@ public class setCarLights : MonoBehaviour
 	private void Update()
 	{
 		// Keeps the car's yaw matched to the stage.
-		base.transform.rotation = Quaternion.Euler(base.transform.rotation.x, stage.transform.rotation.eulerAngles.y, base.transform.rotation.z);
+		base.transform.rotation = Quaternion.Euler(base.transform.rotation.eulerAngles.x, stage.transform.rotation.eulerAngles.y, base.transform.rotation.eulerAngles.z);
 		if (PlayerPrefs.GetInt("Is Car" + myNumberInShop, 0) == 1 && fakeTimebool)
 		{
 			// Counts frames, not seconds. Adding 0.1 per frame passes 4 after about 41 frames,

@@ -62,6 +62,7 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) { World.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { World.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke(string methodName) { World.CancelInvoke(this, methodName); }
+        public bool IsInvoking(string methodName) { return World.IsInvoking(this, methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return World.StartCoroutine(this, routine, null); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }

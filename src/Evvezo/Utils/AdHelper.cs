@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 using FirebaseAlias = Firebase.Analytics.FirebaseAnalytics;
@@ -80,6 +81,7 @@ namespace Evvezo.Utils
 
         private Action onRewardVideoFailed;
         private Action onRewardVideoWatched;
+        private Action onInterstitialSuccess;
 
         private bool skipNextInterstitial = false;
 
@@ -283,6 +285,12 @@ namespace Evvezo.Utils
         public void ShowInterstitial (Action successCallback = null) {
             Development.Log ("Ads - Trigger interstitial");
 
+            // A watched rewarded video or SkipNextInterstitialTrigger passes over this trigger.
+            if (skipNextInterstitial) {
+                skipNextInterstitial = false;
+                return;
+            }
+
             if (!IsAbleToShowInterstitial())
             {
                 Development.Log ("Ads - Player has purchased No Ads, let them be in peace");
@@ -297,9 +305,9 @@ namespace Evvezo.Utils
 
             // Remote values are parsed on every call, so a value that does not parse throws and no
             // ad is shown.
-            float delayBetweenRewardVideoAndInteInterstitial = float.Parse (FirebaseRemoteConfig.GetValue ("DelayInSecondsBetweenRewardedVideoAndInterstitial").StringValue);
+            float delayBetweenRewardVideoAndInteInterstitial = float.Parse (FirebaseRemoteConfig.GetValue ("DelayInSecondsBetweenRewardedVideoAndInterstitial").StringValue, CultureInfo.InvariantCulture);
 
-            interstitialIntervals[0] = float.Parse (FirebaseRemoteConfig.GetValue ("DelayInSecondsBetweenInterstitialAds").StringValue);
+            interstitialIntervals[0] = float.Parse (FirebaseRemoteConfig.GetValue ("DelayInSecondsBetweenInterstitialAds").StringValue, CultureInfo.InvariantCulture);
             // Seconds left before the gap after the last close has passed. With a gap of 60, a
             // close at 100 and now at 130: 60 - 30 = 30 s still to wait. Zero or below allows a
             // show.
@@ -307,7 +315,7 @@ namespace Evvezo.Utils
 
             int maxGameForInterstitial = int.Parse (FirebaseRemoteConfig.GetValue ("DefaultMaxGamesBetweenInterstitialAds").StringValue);
 
-            float delayInSecondsBeforeFirstInterAd = float.Parse (FirebaseRemoteConfig.GetValue ("DelayInSecondsBeforeFirstInterstitialAdAd").StringValue);
+            float delayInSecondsBeforeFirstInterAd = float.Parse (FirebaseRemoteConfig.GetValue ("DelayInSecondsBeforeFirstInterstitialAdAd").StringValue, CultureInfo.InvariantCulture);
 
             // Needs at least this many games on Logic.gamesBeforeInterstitial, which
             // OnInterstitialClosed resets to 0.
@@ -332,6 +340,7 @@ namespace Evvezo.Utils
                 Development.Log ("Ads - There is no interstitial provider");
             } else {
                 Development.Log ("Ads - Show Interstitial from " + interstitialProviders[0].Name ());
+                onInterstitialSuccess = successCallback;
                 LogEvent (EVENT_FULLSCREEN_AD_TRIGGERED, new Dictionary<string, object> ());
                 // Each show restarts the fallback chain at the preferred provider.
                 iInterstitalProvider = 0;
@@ -407,12 +416,18 @@ namespace Evvezo.Utils
         #region CALLBACK
 
         /// <summary>
-        /// A close restarts both the time gap and the game count.
+        /// A close restarts both the time gap and the game count, and calls the caller's success
+        /// callback.
         /// </summary>
         private void OnInterstitialClosed () {
             Development.Log ("Ads - Interstitial closed");
             this.interstitialShownTime = Time.realtimeSinceStartup;
             Logic.gamesBeforeInterstitial = 0;
+
+            Action success = this.onInterstitialSuccess;
+            this.onInterstitialSuccess = null;
+            if (success != null)
+                success.Invoke ();
 
             // Guards against a close that arrives after the fallback index has run past the list.
             if (this.iInterstitalProvider < this.interstitialProviders.Count) {

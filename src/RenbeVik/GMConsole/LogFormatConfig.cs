@@ -7,7 +7,7 @@ namespace RenbeVik.GMConsole
     {
         public bool sender = true;
         public bool datetime = false;
-        public string dateTimeFormat = "dd/MM/yy hh:mm";
+        public string dateTimeFormat = "dd/MM/yy HH:mm";
         public bool type = false;
 
         public LogFormatConfig()
