@@ -85,7 +85,7 @@ public class LineChanging : MonoBehaviour
                 transform.position = Vector3.Lerp(transform.position, new Vector3(CenterPosition.x, transform.position.y, transform.position.z), 8 * Time.deltaTime);
             }
             else
-            if ((CurrentPosition == CenterPosition) || CurrentPosition.x < CenterPosition.x)
+            if ((CurrentPosition.x == CenterPosition.x) || CurrentPosition.x < CenterPosition.x)
             {
                 transform.position = Vector3.Lerp(transform.position, new Vector3(LeftPosition.x, transform.position.y, transform.position.z), 8 * Time.deltaTime);
             }
@@ -114,7 +114,7 @@ public class LineChanging : MonoBehaviour
                 transform.position = Vector3.Lerp(transform.position, new Vector3(CenterPosition.x, transform.position.y, transform.position.z), 8 * Time.deltaTime);
             }
             else
-            if ((CurrentPosition == CenterPosition) || CurrentPosition.x > CenterPosition.x)
+            if ((CurrentPosition.x == CenterPosition.x) || CurrentPosition.x > CenterPosition.x)
             {
                 transform.position = Vector3.Lerp(transform.position, new Vector3(RightPosition.x, transform.position.y, transform.position.z), 8 * Time.deltaTime);
             }

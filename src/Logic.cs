@@ -102,6 +102,9 @@ public class Logic : MonoBehaviour
 
     public void FinishLevel()
     {
+        // The tunnel reaching the car, ManageEndGame.SetNothing and LevelGenerator's 90% mark each
+        // finish the level; only the first call counts.
+        if (IsInvoking("NextLevel")) return;
         lost = false;
         Invoke("NextLevel", 2);
         if (score > PlayerPrefs.GetInt("best"))

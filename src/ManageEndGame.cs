@@ -37,7 +37,6 @@ void AddSpawn()
 {
     
     go = GameObject.Instantiate(tunnel,tunnel.transform.position,Quaternion.identity,myParent);
-    finishing = true;
     checkFinish();
     
     Invoke("SetNothing",1.5f);
@@ -69,9 +68,6 @@ myParent.GetComponent<moverOBJ>().enabled=false;
 
 carAnimator.SetTrigger("finish");
 
-// The level finishes once: here, unless the tunnel has already reached the car.
-CancelInvoke("checkFinish");
-if (finishing)
 logic.Invoke("FinishLevel",1);
 
 

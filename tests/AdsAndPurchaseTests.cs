@@ -1,6 +1,7 @@
 // Issue 6: ads, purchases and their screens from the Splash start, over the IronSource and store stand-ins.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Evvezo.Utils;
 using Example;
@@ -93,9 +94,38 @@ namespace Tests
             Assert.True(Logged("IronSource: show interstitial, ready = True"));
             Assert.True(Logged("Ads - Interstitial closed"));
             Assert.Equal(0, Logic.gamesBeforeInterstitial);
+            Assert.Equal(1, PlayerPrefs.GetInt("interstitial_count"));
+            // The shown ad starts the manager's count of games over.
+            int triggers = World.Logs.Count(l => l == "Ads - Trigger interstitial");
+            manager.OnGameStart();
+            manager.OnGameEnd();
+            Assert.Equal(triggers, World.Logs.Count(l => l == "Ads - Trigger interstitial"));
             Logic.gamesBeforeInterstitial = 3;
             AdHelper.Instance.ShowInterstitial();
             Assert.True(Logged("Ads - Intersitial should wait for"));
+        }
+
+        [Fact]
+        public void AWatchedVideoSkipsTheNextInterstitialAndALoadFailingThreeTimesIsReported()
+        {
+            Boot();
+            World.Run(60f);
+            AdHelper.Instance.ShowRewardVideo();
+            World.Run(1f);
+            Logic.gamesBeforeInterstitial = 3;
+            AdHelper.Instance.ShowInterstitial();
+            World.Run(1f);
+            Assert.False(Logged("IronSource: show interstitial"));
+            AdHelper.Instance.ShowInterstitial();
+            IronSource.NoFill = true;
+            World.Run(1f);
+            Assert.True(Logged("IronSource: show interstitial, ready = True"));
+
+            World.Run(60f);
+            Logic.gamesBeforeInterstitial = 3;
+            AdHelper.Instance.ShowInterstitial();
+            World.Run(1f);
+            Assert.True(Logged("Ads - Opening interstitial completely failed"));
         }
 
         [Fact]

@@ -21,6 +21,7 @@ namespace Tests
     {
         /// <summary>A closed port on this machine: the daily reward gets no date.</summary>
         public const string NoServer = "http://127.0.0.1:9/";
+        static readonly CultureInfo DeviceCulture = CultureInfo.CurrentCulture;
 
         // No run of the tests asks an outside address for the date.
         [System.Runtime.CompilerServices.ModuleInitializer]
@@ -37,6 +38,7 @@ namespace Tests
 
         public override void Dispose()
         {
+            CultureInfo.CurrentCulture = DeviceCulture;
             IronSource.NoFill = false;
             Environment.SetEnvironmentVariable("DATE_SERVER_URL", NoServer);
             base.Dispose();
@@ -167,6 +169,9 @@ namespace Tests
             Host.Touch(800f, 400f);
             Host.Touch(200f, 400f);
             Assert.Equal(new[] { "trigger r", "reset l", "trigger l", "reset r" }, Go("TapSteering").GetComponent<Animator>().Records);
+            int coins = PlayerPrefs.GetInt("coin");
+            Hit("TapSteering", "Car1(Clone)");
+            Assert.Equal(coins, PlayerPrefs.GetInt("coin"));
         }
 
         [Fact]
@@ -268,6 +273,7 @@ namespace Tests
             Assert.Equal(1, PlayerPrefs.GetInt("normalstar0"));
             Assert.Equal(1, PlayerPrefs.GetInt("activelvl"));
             Assert.True(Sent("song_end"));
+            Assert.True(Logged("params: name=Neon Drive, level=0, unlock=Progression, progress="));
             Assert.Contains("trigger finish", Go("Player").GetComponent<Animator>().Records);
 
             Host.Click("Claim2xButton");
@@ -275,6 +281,19 @@ namespace Tests
             Assert.Equal(14, PlayerPrefs.GetInt("coin"));
             Assert.True(Sent("videoads_finish"));
             Assert.False(Active("ResultPanel"));
+        }
+
+        [Fact]
+        public void ATunnelThatReachesTheCarFinishesTheLevelOnce()
+        {
+            StartRun();
+            One<ManageEndGame>().tunnel.transform.position = new Vector3(0f, 0f, 0.5f);
+            Hit("Player", "Coin");
+            World.Run(22f);
+            Assert.True(Active("ResultPanel"));
+            Assert.Equal(1, PlayerPrefs.GetInt("activelvl"));
+            Assert.Equal(1, PlayerPrefs.GetInt("coin"));
+            Assert.Equal(1, FirebaseAnalytics.Recorded.Count(r => r == "event:song_end"));
         }
 
         [Fact]
@@ -400,6 +419,8 @@ namespace Tests
         {
             using var server = new DateServer { Date = DateTime.UtcNow.Date.AddDays(-2).AddHours(9) };
             Environment.SetEnvironmentVariable("DATE_SERVER_URL", server.Url);
+            // A device whose day and month names are not the header's English ones.
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
             BootAndAwaitDate();
             Assert.True(Active("DailyPanel"));
             Assert.True(Go("Day0").GetComponent<Button>().interactable);

@@ -213,6 +213,55 @@ namespace Tests
         }
 
         [Fact]
+        public void TrafficLaneChangeBlockedOnBothSidesMidGlideStillLandsOnItsLane()
+        {
+            Cars car = null;
+            Scene(() =>
+            {
+                var go = new GameObject("Car"); go.SetActive(false);
+                car = go.AddComponent<Cars>(); car.speed = 0f;
+                car.myChildTransform = new GameObject("Body").transform;
+                car.mySwitchLine = go.AddComponent<SwitchLine>(); car.mySwitchLine.mask = 1 << 8;
+                go.SetActive(true);
+            });
+            World.Step();
+            car.mySwitchLine.Decide();
+            World.Run(0.3f);
+            float target = car.carLine == CarLine.Left ? -0.326f : 0.326f;
+            Assert.InRange(Math.Abs(car.transform.position.x), 0.05f, 0.25f);
+            foreach (float x in new[] { -0.326f, 0.326f })
+            {
+                var block = new GameObject("Block") { layer = 8 }.AddComponent<BoxCollider>();
+                block.transform.position = new Vector3(x, 0, 0); block.size = new Vector3(0.2f, 1, 1);
+            }
+            car.mySwitchLine.Decide();
+            World.Run(2f);
+            Assert.InRange(car.transform.position.x, target - 0.02f, target + 0.02f);
+        }
+
+        [Fact]
+        public void WeavingCarLeavesTheCenterLaneLandsOnEachLaneAndSwitchesAgain()
+        {
+            LineChanging weaving = null;
+            Scene(() =>
+            {
+                weaving = Make<LineChanging>("Heavy", new Vector3(0, 0, 5));
+                weaving.Right = new GameObject("RightProbe"); weaving.Left = new GameObject("LeftProbe");
+            });
+            UnityEngine.Random.InitState(3);
+            var lanes = new System.Collections.Generic.List<float>();
+            for (int i = 0; i < 600; i++)
+            {
+                World.Step();
+                float x = weaving.transform.position.x;
+                if ((x == 0f || Math.Abs(x) == 0.326f) && (lanes.Count == 0 || lanes[lanes.Count - 1] != x)) lanes.Add(x);
+            }
+            Assert.True(lanes.Count >= 3, string.Join(" ", lanes));
+            Assert.Equal(0f, lanes[0]);
+            Assert.Equal(0.326f, Math.Abs(lanes[1]));
+        }
+
+        [Fact]
         public void BlockHoleSnapsSpritesToTheHoleBand()
         {
             BlockHole block = null; Transform hole = null;

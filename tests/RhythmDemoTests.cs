@@ -114,8 +114,12 @@ namespace Tests
             Assert.InRange(ball.position.y, -2.5f, 2.5f);
             Assert.Equal("0", Text("ScoreLabel"));
 
+            // A finished ball goes back to the top of its lane wherever the balls' root stands.
+            Host.Find("Balls").transform.position = new Vector3(3f, 1f, 0f);
             Until(() => Text("ScoreLabel") != "0");
             Assert.Equal("10", Text("ScoreLabel"));
+            Assert.Equal(-1.5f, ball.position.x, 3);
+            Assert.InRange(ball.position.y, 5.3f, 5.5f);
             Assert.Equal(2.1f, Song().time, 1);
             Assert.Equal(new[] { "trigger Press" }, Host.Find("Button1").GetComponent<Animator>().Records);
             Assert.Empty(Host.Find("Button2").GetComponent<Animator>().Records);
@@ -130,6 +134,11 @@ namespace Tests
             Assert.False(Host.Find("Light1").activeSelf);
             Touch(1, TouchPhase.Ended);
             Assert.False(Host.Find("Light2").activeSelf);
+
+            // Pressed on one pad and lifted over another: the pressed pad goes dark.
+            Touch(0, TouchPhase.Began);
+            Touch(2, TouchPhase.Ended);
+            Assert.False(Host.Find("Light1").activeSelf);
 
             Host.Touch(540, 1500);
             Assert.DoesNotContain(new[] { "Light1", "Light2", "Light3" }, l => Host.Find(l).activeSelf);
