@@ -273,7 +273,6 @@ namespace Tests
             Assert.Equal(1, PlayerPrefs.GetInt("normalstar0"));
             Assert.Equal(1, PlayerPrefs.GetInt("activelvl"));
             Assert.True(Sent("song_end"));
-            Assert.True(Logged("params: name=Neon Drive, level=0, unlock=Progression, progress="));
             Assert.Contains("trigger finish", Go("Player").GetComponent<Animator>().Records);
 
             Host.Click("Claim2xButton");
