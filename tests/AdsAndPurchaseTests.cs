@@ -1,4 +1,4 @@
-// Issue 6: ads, purchases and their screens from the Splash start, over the IronSource and store stand-ins.
+// Ads, purchases and their screens from the Splash start, over the IronSource and store stand-ins.
 using System;
 using System.Collections.Generic;
 using System.Linq;

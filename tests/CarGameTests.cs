@@ -1,5 +1,5 @@
-// Issue 9 (and the game's rewarded videos of issue 6, the Main scene of issue 3): the car-and-hole
-// game from the host's Splash start, through the Main scene the host builds.
+// The car-and-hole game and its rewarded videos from the host's Splash start, through the Main
+// scene the host builds.
 using System;
 using System.Globalization;
 using System.Linq;

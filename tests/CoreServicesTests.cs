@@ -1,4 +1,4 @@
-// Issue 4: the message bus, analytics routing, remote config, player data across runs and the
+// The message bus, analytics routing, remote config, player data across runs and the
 // off-thread file save, through the Splash start where the job begins there.
 using System;
 using System.Collections.Generic;

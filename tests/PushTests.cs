@@ -1,4 +1,4 @@
-// Issue 10: local reminders and opening from a notification through the device stand-in, the
+// Local reminders and opening from a notification through the device stand-in, the
 // native helpers and the tutorial flag.
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// The rhythm demo (issue 8) through the host's demo scenes, and the demo's start (issue 3).
+// The rhythm demo through the host's demo scenes, and the demo's start.
 using System;
 using System.IO;
 using System.Linq;
