@@ -76,7 +76,7 @@ public class AdsIronSource : AdsProvider {
 		yield return new WaitForSeconds (5.0f);
 		try {
 			//In case IronSource servers are not ready, try reload
-			this.RequestInterstial (false);
+			this.RequestInterstitial (false);
 		} catch {
 		}
 
@@ -144,7 +144,7 @@ public class AdsIronSource : AdsProvider {
 
 			ShowReadyInterstitial ();
 		} else {
-			this.RequestInterstial (true);
+			this.RequestInterstitial (true);
 		}
 	}
 
@@ -185,7 +185,7 @@ public class AdsIronSource : AdsProvider {
 	/// Each request resets the attempt counter; thenShow decides whether the ready event displays
 	/// the ad.
 	/// </summary>
-	private void RequestInterstial (bool thenShow = false) {
+	private void RequestInterstitial (bool thenShow = false) {
 		this.showingInterstitial = thenShow;
 		this.nInterstitialAttempts = 0;
 		this.requestingInterstitial = true;
@@ -247,7 +247,7 @@ public class AdsIronSource : AdsProvider {
 	void InterstitialAdClosedEvent () {
 		Development.Log ("Ads - IronSource interstitial closed");
 		this.OnInterstitialClosed ();
-		this.RequestInterstial ();
+		this.RequestInterstitial ();
 	}
 
 	//Invoked when the user completed the video and should be rewarded. 

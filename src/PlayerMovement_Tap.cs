@@ -43,7 +43,7 @@ public class PlayerMovement_Tap : MonoBehaviour {
 	public GameObject musicSource;
 	GameObject dieOBS;
 
-	public parolox[] paroloxes;
+	public Parallax[] paroloxes;
     public Logic logic;
     Animator anim;
     public float playerSpeed = 5f;

@@ -152,10 +152,10 @@ public class SongSelectMenu : MonoBehaviour {
 	}
 
 	public void SongClick() {
-		int name = EventSystem.current.currentSelectedGameObject.GetComponent<SongBtn>().index;
+		int index = EventSystem.current.currentSelectedGameObject.GetComponent<SongBtn>().index;
 		string diff = EventSystem.current.currentSelectedGameObject.GetComponent<SongBtn>().difficulty;
-		print(diff + "btn " + name.ToString());
-		PlayerPrefs.SetInt("activelvl", name);
+		print(diff + "btn " + index.ToString());
+		PlayerPrefs.SetInt("activelvl", index);
 		PlayerPrefs.SetString("activedifficulty", diff);
 		SetMusic();
 
@@ -164,7 +164,7 @@ public class SongSelectMenu : MonoBehaviour {
 			contentHard.GetChild(i).GetComponent<SongBtn>().selectedImg.enabled = false;
 			contentHell.GetChild(i).GetComponent<SongBtn>().selectedImg.enabled = false;
 		}
-		content.GetChild(name).GetComponent<SongBtn>().selectedImg.enabled = true;
+		content.GetChild(index).GetComponent<SongBtn>().selectedImg.enabled = true;
 	}
 	public void SetMusic() {
 		foreach (AudioSource source in musicSource.GetComponents<AudioSource>()) {

@@ -54,9 +54,9 @@ public class UIDialogController : MonoBehaviour
         }
     }
 
-    public void Init(UIDialogManager uIDialogManage, UIDialogName dlgName)
+    public void Init(UIDialogManager uiDialogManager, UIDialogName dlgName)
     {
-        dialogManager = uIDialogManage;
+        dialogManager = uiDialogManager;
         dialogName = dlgName;
     }
 

@@ -4,10 +4,10 @@ using UnityEngine.UI;
 public class WheelSquareManager : MonoBehaviour {
 		public GameObject motherOfMove;
 		public GameObject mofStatic;
-		public lineLocsl myLineScript;
+		public SkidLine myLineScript;
 
 		void OnEnable () {
-				myLineScript.letttt = false;
+				myLineScript.released = false;
 				motherOfMove = GameObject.Find("All Static Objects");
 				mofStatic = GameObject.Find("PlayerSS");
 				transform.SetParent(mofStatic.transform);
@@ -18,7 +18,7 @@ public class WheelSquareManager : MonoBehaviour {
 				Invoke("forDisable" , 4);
 				motherOfMove = GameObject.Find("All Static Objects");
 				transform.SetParent(motherOfMove.transform);
-				myLineScript.letttt = true;
+				myLineScript.released = true;
 		}
 
 		void forDisable () {

@@ -162,7 +162,7 @@ namespace Tests
             player.IsonHole = true;
             World.Step();
             Assert.All(squares, s => Assert.Equal("All Static Objects", s.transform.parent.name));
-            Assert.All(squares, s => Assert.True(s.myLineScript.letttt));
+            Assert.All(squares, s => Assert.True(s.myLineScript.released));
             World.Run(4.1f);
             Assert.All(squares, s => Assert.False(s.gameObject.activeSelf));
 

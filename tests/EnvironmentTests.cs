@@ -78,12 +78,12 @@ namespace Tests
         }
 
         [Fact]
-        public void ParoloxScrollsTheSharedTexture()
+        public void ParallaxScrollsTheSharedTexture()
         {
             var material = new Material();
             Scene(() =>
             {
-                var p = Make<parolox>("Road");
+                var p = Make<Parallax>("Road");
                 p.renderer = p.gameObject.AddComponent<MeshRenderer>();
                 p.renderer.sharedMaterial = material;
             });

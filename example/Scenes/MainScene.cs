@@ -128,7 +128,7 @@ namespace Example
                 squares.wheels[i] = Obj("Wheel" + i, wheels, new Vector3(i % 2 == 0 ? -0.05f : 0.05f, 0f, i < 2 ? 0.08f : -0.08f)).transform;
                 GameObject square = Obj("SkidSquare" + i, squares.transform, Vector3.zero);
                 WheelSquareManager wheelSquare = square.AddComponent<WheelSquareManager>();
-                wheelSquare.myLineScript = Obj("SkidLine", square.transform, Vector3.zero).AddComponent<lineLocsl>();
+                wheelSquare.myLineScript = Obj("SkidLine", square.transform, Vector3.zero).AddComponent<SkidLine>();
                 square.SetActive(false);
                 squares.squares[i] = wheelSquare;
             }
@@ -145,7 +145,7 @@ namespace Example
             PlayerMovement_Tap tap = tapSteering.AddComponent<PlayerMovement_Tap>();
             tap.holeAnim = holeAnimator;
             tap.musicSource = music;
-            tap.paroloxes = new parolox[0];
+            tap.paroloxes = new Parallax[0];
 
             // The camera rig: follows the player; its camera shakes on a crash.
             GameObject rig = Obj("CameraRig", null, new Vector3(0f, 1.4f, -2f));

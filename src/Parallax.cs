@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class parolox : MonoBehaviour {
+public class Parallax : MonoBehaviour {
 	private Vector2 savedOffset;
     public Renderer renderer;
 	private float y;

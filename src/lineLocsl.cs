@@ -1,9 +1,0 @@
-using UnityEngine;
-
-/// <summary>
-/// A skid line. WheelSquareManager sets letttt when its square is let go onto the road and clears
-/// it when the square is spawned at a wheel again.
-/// </summary>
-public class lineLocsl : MonoBehaviour {
-		public bool letttt;
-}
