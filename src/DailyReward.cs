@@ -192,7 +192,7 @@ public class DailyReward : MonoBehaviour
     private void GetDateSpan(DateTime date)
     {
         DateTime time = DateTime.Now;
-        TimeSpan timeSpan = time - Convert.ToDateTime(date);
+        TimeSpan timeSpan = time - date;
         hours = Mathf.Abs(Mathf.Round((float)timeSpan.TotalHours));
         days = Mathf.Abs(Mathf.Round((float)timeSpan.TotalDays));
     }
@@ -210,8 +210,7 @@ public class DailyReward : MonoBehaviour
             {
                 Debug.Log(www.error);
                 didConnect = false;
-                DateTime dateTime1 = DateTime.Today;
-                callback(false, dateTime1);
+                callback(false, DateTime.Today);
 
             }
             else

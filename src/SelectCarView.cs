@@ -76,19 +76,16 @@ public class SelectCarView : MonoBehaviour
 		PlayerPrefs.SetInt("Is Car" + 0, 1);
 		buyButtonCoin.SetActive(false);
 		buyButtonVideo.SetActive(false);
-		Image[] buttons = carBut;
-		foreach (Image button in buttons)
+		foreach (Image button in carBut)
 		{
 			button.sprite = noSelectSp;
 			button.color = Color.white;
 		}
-		Image[] images = carImage;
-		foreach (Image image in images)
+		foreach (Image image in carImage)
 		{
 			image.color = Color.white;
 		}
-		Text[] texts = carText;
-		foreach (Text text in texts)
+		foreach (Text text in carText)
 		{
 			text.color = Color.white;
 		}

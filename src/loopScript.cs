@@ -22,7 +22,7 @@ public class loopScript : MonoBehaviour
 
     private IEnumerator EffectLoop()
     {
-        GameObject effectPlayer = (GameObject)Instantiate(chosenEffect, this.transform.position, this.transform.rotation);
+        GameObject effectPlayer = Instantiate(chosenEffect, this.transform.position, this.transform.rotation);
 
         yield return new WaitForSeconds(loopTimeLimit);
 

@@ -52,8 +52,7 @@ public class setCarLights : MonoBehaviour
 	public void setLightsOn()
 	{
 		myRender.material = lightmat;
-		GameObject[] glows = allGlows;
-		foreach (GameObject glow in glows)
+		foreach (GameObject glow in allGlows)
 		{
 			glow.SetActive(true);
 		}
@@ -62,8 +61,7 @@ public class setCarLights : MonoBehaviour
 	public void setLightsOff()
 	{
 		myRender.material = darkMat;
-		GameObject[] glows = allGlows;
-		foreach (GameObject glow in glows)
+		foreach (GameObject glow in allGlows)
 		{
 			glow.SetActive(false);
 		}
