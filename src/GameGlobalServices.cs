@@ -27,9 +27,7 @@ public class GameGlobalServices : SingletonMono<GameGlobalServices>
     public int CheckPlayTutorial()
     {
 
-        int checkTut = PlayerPrefs.GetInt("Beat_Maker_Tutorial", 1);
-
-        return checkTut;
+        return PlayerPrefs.GetInt("Beat_Maker_Tutorial", 1);
     }
 
     public ConfigSongItem CurrentSongSelection

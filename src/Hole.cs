@@ -4,7 +4,7 @@ public class Hole : MonoBehaviour
 {
     [SerializeField]
     private float holeSpeed;
-    private float MouseMovmentSpeed;
+    private float MouseMovementSpeed;
     public GameObject Player;
     public GameObject trail;
     public ParticleSystem[] dieParticle;
@@ -22,10 +22,10 @@ public class Hole : MonoBehaviour
     /// Unity's "(Clone)" suffix, and onceee limits spawning to one human per 0.1 s until falo
     /// clears it.
     /// </summary>
-    public void setDDDDie(string nam) {
+    public void setDDDDie(string otherName) {
 
         dieParticle[Random.Range(0, dieParticle.Length)].Play();
-        if (nam == "Human1" || nam == "Human1(Clone)")
+        if (otherName == "Human1" || otherName == "Human1(Clone)")
         {
             if (!onceee)
             {
@@ -34,7 +34,7 @@ public class Hole : MonoBehaviour
                 onceee = true;
             }
         }
-        if (nam == "Human2" || nam == "Human2(Clone)")
+        if (otherName == "Human2" || otherName == "Human2(Clone)")
         {
             if (!onceee)
             {
@@ -49,7 +49,7 @@ public class Hole : MonoBehaviour
     void Start()
     {
         holeSpeed = 1.5f;
-        MouseMovmentSpeed = 3f;
+        MouseMovementSpeed = 3f;
     }
 
     // Update is called once per frame
@@ -57,14 +57,14 @@ public class Hole : MonoBehaviour
     {
         // Replaces Start's value every frame. For example, a 100 px drag at 60 fps moves 100 ×
         // 0.0167 × 0.1 ≈ 0.17 units.
-        MouseMovmentSpeed = 0.1f;
+        MouseMovementSpeed = 0.1f;
        
         if (Input.touchCount > 0)
         {
 
             if (Input.GetTouch(0).phase == TouchPhase.Moved)
             {
-                transform.position += new Vector3(Input.touches[0].deltaPosition.x * Time.deltaTime * MouseMovmentSpeed,0 ,0);
+                transform.position += new Vector3(Input.touches[0].deltaPosition.x * Time.deltaTime * MouseMovementSpeed,0 ,0);
             }
         }
 

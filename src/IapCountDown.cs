@@ -113,8 +113,8 @@ public class IapCountDown : SingletonMono<IapCountDown>
     void Analytics_VIPThreeMonth()
     {
         shareAnalyticsMap.Clear();
-        int renewVipYear = PlayerPrefs.GetInt(RENEW_VIP_THREE_MONTH_COUNT, 0) + 1;
-        shareAnalyticsMap.Add("RenewTime", renewVipYear);
+        int renewVipThreeMonth = PlayerPrefs.GetInt(RENEW_VIP_THREE_MONTH_COUNT, 0) + 1;
+        shareAnalyticsMap.Add("RenewTime", renewVipThreeMonth);
         SingletonMono<AnalyticService>.instance.LogEvent("VIP_Renew_Three_Month", shareAnalyticsMap, ANALYTIC_MODULE.ALL);
     }
 

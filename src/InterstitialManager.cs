@@ -71,14 +71,14 @@ public class InterstitialManager : MonoBehaviour
 
     private bool CheckToShowInterstitial () {
         if (this.IsAbleToShowInterstitial () && IsValidGameMode ()) {
-            AdHelper.Instance.ShowInterstitial (OnInterstitalSuccess);
+            AdHelper.Instance.ShowInterstitial (OnInterstitialSuccess);
             return true;
         } else {
             return false;
         }
     }
 
-    private void OnInterstitalSuccess () {
+    private void OnInterstitialSuccess () {
         // Each shown interstitial starts the count of games over.
         this.curGameStart = 0;
         this.curGameEnd = 0;

@@ -11,26 +11,26 @@ public class LevelGenerator : MonoBehaviour
     public float startZPoint = -2.059999f;
     public Logic logic;
     public Transform hole;
-    bool  b1;
+    bool  waitingForFinish;
     // Start is called before the first frame update
     void Start()
     {
-        b1 = true;
+        waitingForFinish = true;
     }
 
     // Update is called once per frame
     void Update()
     {
-        // b1 makes this run once, when progress passes 90%. It finishes the level, stops car
-        // spawning and adds 4 to the speed of every existing car.
-        if (b1)
+        // Runs once, when progress passes 90%. It finishes the level, stops car spawning and adds 4
+        // to the speed of every existing car.
+        if (waitingForFinish)
             if (logic.progressBar.normalizedValue > 0.9f){
-                b1 = false;
+                waitingForFinish = false;
                 logic.finished = true;
                 logic.FinishLevel();
                 CancelInvoke("GenerateCars");
-                Cars[] fpfo = carsParent.GetComponentsInChildren<Cars>();
-                foreach (Cars item in fpfo)
+                Cars[] cars = carsParent.GetComponentsInChildren<Cars>();
+                foreach (Cars item in cars)
                 {
                     
                     item.speed += 4;

@@ -59,7 +59,7 @@ namespace Evvezo.Utils
         /// Index of the interstitial provider being tried. Each show resets it to 0, and
         /// OnInterstitialFailed advances it.
         /// </summary>
-        private int iInterstitalProvider = 0;
+        private int iInterstitialProvider = 0;
         /// <summary>
         /// realtimeSinceStartup when the last interstitial closed. While it is still 0, the gap
         /// counts from app start.
@@ -262,7 +262,7 @@ namespace Evvezo.Utils
                 Development.Log ("Ads - There is no interstitial provider");
             } else {
                 Development.Log ("Ads - Test interstitial from " + this.interstitialProviders [0].Name ());
-                this.iInterstitalProvider = 0;
+                this.iInterstitialProvider = 0;
                 this.interstitialProviders [0].ShowInterstitial ();
             }
         }
@@ -305,7 +305,7 @@ namespace Evvezo.Utils
 
             // Remote values are parsed on every call, so a value that does not parse throws and no
             // ad is shown.
-            float delayBetweenRewardVideoAndInteInterstitial = float.Parse (FirebaseRemoteConfig.GetValue ("DelayInSecondsBetweenRewardedVideoAndInterstitial").StringValue, CultureInfo.InvariantCulture);
+            float delayBetweenRewardVideoAndInterstitial = float.Parse (FirebaseRemoteConfig.GetValue ("DelayInSecondsBetweenRewardedVideoAndInterstitial").StringValue, CultureInfo.InvariantCulture);
 
             interstitialIntervals[0] = float.Parse (FirebaseRemoteConfig.GetValue ("DelayInSecondsBetweenInterstitialAds").StringValue, CultureInfo.InvariantCulture);
             // Seconds left before the gap after the last close has passed. With a gap of 60, a
@@ -324,7 +324,7 @@ namespace Evvezo.Utils
 
             // Keeps a gap after the last rewarded video. With a delay of 30 and a recorded time of
             // 200, nothing shows before 230 s.
-            if (Time.realtimeSinceStartup - Logic.lastRewardedVideoTime < delayBetweenRewardVideoAndInteInterstitial)
+            if (Time.realtimeSinceStartup - Logic.lastRewardedVideoTime < delayBetweenRewardVideoAndInterstitial)
                 return;
 
             if (timeToNextInterstitial > 0) {
@@ -343,7 +343,7 @@ namespace Evvezo.Utils
                 onInterstitialSuccess = successCallback;
                 LogEvent (EVENT_FULLSCREEN_AD_TRIGGERED, new Dictionary<string, object> ());
                 // Each show restarts the fallback chain at the preferred provider.
-                iInterstitalProvider = 0;
+                iInterstitialProvider = 0;
                 interstitialProviders[0].ShowInterstitial ();
             }
         }
@@ -430,8 +430,8 @@ namespace Evvezo.Utils
                 success.Invoke ();
 
             // Guards against a close that arrives after the fallback index has run past the list.
-            if (this.iInterstitalProvider < this.interstitialProviders.Count) {
-                string provider = this.interstitialProviders [this.iInterstitalProvider].Name ();
+            if (this.iInterstitialProvider < this.interstitialProviders.Count) {
+                string provider = this.interstitialProviders [this.iInterstitialProvider].Name ();
                 this.LogFullscreenAdShown (provider);
             }
 
@@ -471,11 +471,11 @@ namespace Evvezo.Utils
         /// notified.
         /// </summary>
         private void OnInterstitialFailed () {
-            Development.Log ("Ads - Cannot open interstitial from " + this.interstitialProviders [this.iInterstitalProvider].Name ());
-            this.iInterstitalProvider++;
-            if (this.iInterstitalProvider < this.interstitialProviders.Count) {
-                Development.Log ("Ads - Try to open interstitial from " + this.interstitialProviders [this.iInterstitalProvider].Name ());
-                this.interstitialProviders [this.iInterstitalProvider].ShowInterstitial ();
+            Development.Log ("Ads - Cannot open interstitial from " + this.interstitialProviders [this.iInterstitialProvider].Name ());
+            this.iInterstitialProvider++;
+            if (this.iInterstitialProvider < this.interstitialProviders.Count) {
+                Development.Log ("Ads - Try to open interstitial from " + this.interstitialProviders [this.iInterstitialProvider].Name ());
+                this.interstitialProviders [this.iInterstitialProvider].ShowInterstitial ();
             } else {
                 Development.Log ("Ads - Opening interstitial completely failed");
             }

@@ -16,7 +16,7 @@ namespace Evvezo.Utils
         /// <summary>
         /// ToCountryCode falls back to the Unknown entry, so that key must stay in the table.
         /// </summary>
-        static readonly Dictionary<SystemLanguage, string> COUTRY_CODES = new Dictionary<SystemLanguage, string>()
+        static readonly Dictionary<SystemLanguage, string> COUNTRY_CODES = new Dictionary<SystemLanguage, string>()
         {
             {SystemLanguage.Afrikaans, "ZA"},
             {SystemLanguage.Arabic, "SA"},
@@ -130,11 +130,11 @@ namespace Evvezo.Utils
         public static string ToCountryCode(this SystemLanguage language)
         {
             string code;
-            if (COUTRY_CODES.TryGetValue(language, out code))
+            if (COUNTRY_CODES.TryGetValue(language, out code))
             {
                 return code;
             }
-            return COUTRY_CODES[SystemLanguage.Unknown];
+            return COUNTRY_CODES[SystemLanguage.Unknown];
         }
 
         /// <summary>
@@ -148,10 +148,10 @@ namespace Evvezo.Utils
             List<NoteData> secondContent = LoadContent(midi2Path);
             for (int i = 0; i < secondContent.Count; i++)
             {
-                var tMap = secondContent[i];
+                var note = secondContent[i];
 
-                tMap.stringIndex = tMap.stringIndex + 5;
-                firstContent.Add(tMap);
+                note.stringIndex = note.stringIndex + 5;
+                firstContent.Add(note);
             }
             firstContent.Sort((p1, p2) =>
             {
