@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ManageEndGame : MonoBehaviour {
 
-public ManageTreee[] allTreee;
+public ManageTrees[] allTrees;
 public GenerateManager[] allGen;
 
 public GameObject tunnel;
@@ -51,10 +51,10 @@ void CamTunnel()
 public void SetNothing()
 {
 
-allTreee = FindObjectsOfType<ManageTreee>();
+allTrees = FindObjectsOfType<ManageTrees>();
 allGen = FindObjectsOfType<GenerateManager>();
 
-foreach (var item in allTreee)
+foreach (var item in allTrees)
 {
 item.enabled = false;
 }

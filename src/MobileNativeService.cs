@@ -29,10 +29,10 @@ public class MobileNativeService : Singleton<MobileNativeService>
     /// Android only. Every native call below makes a fresh AndroidJavaClass and stores it in
     /// javaClass.
     /// </summary>
-    public AndroidPermissionStatus CheckAndroidPermistion(string permision)
+    public AndroidPermissionStatus CheckAndroidPermistion(string permission)
     {
         javaClass = new AndroidJavaClass("com.evvezo.utils.CustomFileDataInfo");
-        var status = javaClass.CallStatic<int>("CheckPermissionFromUnity", permision);
+        var status = javaClass.CallStatic<int>("CheckPermissionFromUnity", permission);
         return (AndroidPermissionStatus)status;
     }
 
@@ -40,13 +40,13 @@ public class MobileNativeService : Singleton<MobileNativeService>
     /// Sends all names as one ';'-joined string, e.g. {"a", "b"} becomes "a;b". An empty array
     /// sends an empty string.
     /// </summary>
-    public void RequestAndroidPermision(string[] permisions)
+    public void RequestAndroidPermision(string[] permissions)
     {
         string joinString = String.Empty;
-        for (int i = 0; i < permisions.Length; i++)
+        for (int i = 0; i < permissions.Length; i++)
         {
-            joinString = joinString + permisions[i];
-            if (i < permisions.Length - 1)
+            joinString = joinString + permissions[i];
+            if (i < permissions.Length - 1)
             {
                 joinString = joinString + ";";
             }

@@ -120,14 +120,14 @@ public class MusicalGenerate : MonoBehaviour
     public void generateHeavy()
     {
         allHeavy = new GameObject[10];
-        int forG = 0;
+        int prefabIndex = 0;
         for (int i = 0; i < 10; i++)
         {
-            allHeavy[i] = GameObject.Instantiate(heavyCars[forG], new Vector3(100, 100, 100), heavyCars[forG].transform.rotation, carsParent);
-            forG += 1;
-            if (forG >= heavyCars.Length)
+            allHeavy[i] = GameObject.Instantiate(heavyCars[prefabIndex], new Vector3(100, 100, 100), heavyCars[prefabIndex].transform.rotation, carsParent);
+            prefabIndex += 1;
+            if (prefabIndex >= heavyCars.Length)
             {
-                forG = 0;
+                prefabIndex = 0;
             }
         }
     }
@@ -208,15 +208,15 @@ public class MusicalGenerate : MonoBehaviour
     {
 
         allCars = new GameObject[20];
-        int forG = 0;
+        int prefabIndex = 0;
         for (int i = 0; i < 20; i++)
         {
-            allCars[i] = GameObject.Instantiate(cars[forG], new Vector3(100, 100, 100), cars[forG].transform.rotation, carsParent);
+            allCars[i] = GameObject.Instantiate(cars[prefabIndex], new Vector3(100, 100, 100), cars[prefabIndex].transform.rotation, carsParent);
             allCars[i].transform.localScale = allCars[i].transform.localScale * enemy_cars_scale_factor;
-            forG += 1;
-            if (forG >= cars.Length)
+            prefabIndex += 1;
+            if (prefabIndex >= cars.Length)
             {
-                forG = 0;
+                prefabIndex = 0;
 
             }
         }

@@ -33,7 +33,7 @@ public class PlayerMovement : MonoBehaviour {
 
 	public Transform holeTrans;
 	public Transform plTrans;
-	float yRotRot;
+	float yRotation;
 
 	public GameObject DiePar;
 	bool onced;
@@ -95,10 +95,10 @@ public class PlayerMovement : MonoBehaviour {
         {
             rightSquare = 0;
             leftSquare = 0.1f;
-            if (yRotRot > -20)
+            if (yRotation > -20)
             {
-                yRotRot = yRotRot - 5;
-                plTrans.rotation = Quaternion.Euler(0, yRotRot, 0);
+                yRotation = yRotation - 5;
+                plTrans.rotation = Quaternion.Euler(0, yRotation, 0);
             }
 
         }
@@ -106,10 +106,10 @@ public class PlayerMovement : MonoBehaviour {
         {
             leftSquare = 0;
             rightSquare = 0.1f;
-            if (yRotRot < 20)
+            if (yRotation < 20)
             {
-                yRotRot = yRotRot + 5;
-                plTrans.rotation = Quaternion.Euler(0, yRotRot, 0);
+                yRotation = yRotation + 5;
+                plTrans.rotation = Quaternion.Euler(0, yRotation, 0);
             }
         }
     }
@@ -122,18 +122,18 @@ public class PlayerMovement : MonoBehaviour {
             forOnce = true;
         }
 
-        // Both checks run in the same call, so at 0 they cancel out. Otherwise yRotRot moves
+        // Both checks run in the same call, so at 0 they cancel out. Otherwise yRotation moves
         // toward 0 in 2.5-degree steps, for example -5, then -2.5, then 0.
-        if (yRotRot > -0.5f)
+        if (yRotation > -0.5f)
         {
-            yRotRot = yRotRot - 2.5f;
-            plTrans.rotation = Quaternion.Euler(0, yRotRot, 0);
+            yRotation = yRotation - 2.5f;
+            plTrans.rotation = Quaternion.Euler(0, yRotation, 0);
         }
 
-        if (yRotRot < -0.5f )
+        if (yRotation < -0.5f )
         {
-            yRotRot = yRotRot + 2.5f;
-            plTrans.rotation = Quaternion.Euler(0, yRotRot, 0);
+            yRotation = yRotation + 2.5f;
+            plTrans.rotation = Quaternion.Euler(0, yRotation, 0);
         }
     }
 
@@ -289,7 +289,7 @@ public class PlayerMovement : MonoBehaviour {
     /// <summary>
     /// Shows the result panel, stores the best score and logs song_fail.
     /// </summary>
-    void AFTERoVER()
+    void AfterGameOver()
     {
        
         gameOverPannel.SetActive(true);
@@ -380,7 +380,7 @@ public class PlayerMovement : MonoBehaviour {
 
 			Logic.lost = true;
 
-            AFTERoVER();
+            AfterGameOver();
 		}
 	}
 

@@ -28,7 +28,7 @@ public class PlayerMovement_Tap : MonoBehaviour {
 
 	public Transform holeTrans;
 	public Transform plTrans;
-	float yRotRot;
+	float yRotation;
 
 	public GameObject DiePar;
 	bool onced;

@@ -34,8 +34,7 @@ public class SelectCar : MonoBehaviour
 		coinText.text = string.Empty + PlayerPrefs.GetInt("coin");
 		checkSelectCar();
 		mySetLightCar = UnityEngine.Object.FindObjectsOfType<setCarLights>();
-		setCarLights[] lights = mySetLightCar;
-		foreach (setCarLights carLights in lights)
+		foreach (setCarLights carLights in mySetLightCar)
 		{
 			carLights.Start();
 		}
@@ -50,24 +49,22 @@ public class SelectCar : MonoBehaviour
 	{
 		myLightManager.OnDisable();
 		nowCars = UnityEngine.Object.FindObjectsOfType<setCarLights>();
-		setCarLights[] lights = nowCars;
-		foreach (setCarLights carLights in lights)
+		foreach (setCarLights carLights in nowCars)
 		{
 			UnityEngine.Object.Destroy(carLights.gameObject);
 		}
 	}
 
-	public void selectNewCar(int numm)
+	public void selectNewCar(int carNumber)
 	{
 		lightObjectUp.SetTrigger("Run");
 		// Clears the shown car before the new one spawns. Destroy waits until the end of the
 		// frame, so the search below may still find the old objects.
 		OnDisable();
 		coinText.text = string.Empty + PlayerPrefs.GetInt("coin");
-		checkSelectCar2(numm);
+		checkSelectCar2(carNumber);
 		mySetLightCar = UnityEngine.Object.FindObjectsOfType<setCarLights>();
-		setCarLights[] lights = mySetLightCar;
-		foreach (setCarLights carLights in lights)
+		foreach (setCarLights carLights in mySetLightCar)
 		{
 			carLights.Start();
 		}

@@ -56,14 +56,14 @@ namespace Tests
         [Fact]
         public void RecyclersWrapZToNewZ()
         {
-            GenerateManager near = null, far = null; ManageTreee tree = null;
+            GenerateManager near = null, far = null; ManageTrees tree = null;
             Scene(() =>
             {
                 near = Make<GenerateManager>("Road1", new Vector3(1, 0, 0.004f));
                 far = Make<GenerateManager>("Road2", new Vector3(1, 0, 0.006f));
                 var mover = Make<moverOBJ>("Trees", new Vector3(2, 0, 0.15f));
                 mover.mySpeed = new Vector3(0, 0, -0.1f);
-                tree = mover.gameObject.AddComponent<ManageTreee>();
+                tree = mover.gameObject.AddComponent<ManageTrees>();
                 tree.allObj = Enumerable.Range(0, 3).Select(i => new GameObject("Tree" + i)).ToArray();
                 near.newZ = far.newZ = 10f; tree.newZ = 20f;
             });

@@ -53,7 +53,7 @@ namespace Example
             }
             for (int i = 0; i < 2; i++)
             {
-                ManageTreee trees = Obj("Trees" + i, road.transform, new Vector3(i == 0 ? -0.8f : 0.8f, 0f, 4f)).AddComponent<ManageTreee>();
+                ManageTrees trees = Obj("Trees" + i, road.transform, new Vector3(i == 0 ? -0.8f : 0.8f, 0f, 4f)).AddComponent<ManageTrees>();
                 trees.endZ = -3f;
                 trees.newZ = 5f;
                 trees.allObj = new GameObject[3];

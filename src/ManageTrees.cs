@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class ManageTreee : MonoBehaviour
+public class ManageTrees : MonoBehaviour
 {
 public GameObject[] allObj;
 
