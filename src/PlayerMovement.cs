@@ -169,7 +169,7 @@ public class PlayerMovement : MonoBehaviour {
             if (other.gameObject.CompareTag("obstacles") || other.gameObject.CompareTag("obstacles2"))
             {
                 // The renderer is fetched again on every crash because the blink in actDis and
-                // caneclActDis uses it.
+                // cancelActDis uses it.
                 meshPrefabCar = GameObject.FindWithTag("RealPL").GetComponent<MeshRenderer>();
                 print("gameOver");
                 isGameOver = true;
@@ -213,7 +213,7 @@ public class PlayerMovement : MonoBehaviour {
         dieDetect.SetActive(true);
         ui.gameState = "play";
         InvokeRepeating("actDis",0f,0.075f);
-        Invoke("caneclActDis", 1.5f);
+        Invoke("cancelActDis", 1.5f);
         // A difficulty other than these three leaves Time.timeScale unchanged.
         if (PlayerPrefs.GetString("activedifficulty", "normal") == "normal")
         {
@@ -444,7 +444,7 @@ public class PlayerMovement : MonoBehaviour {
     /// <summary>
     /// The car always ends up visible after the blink stops.
     /// </summary>
-    void caneclActDis ()
+    void cancelActDis ()
     {
         CancelInvoke("actDis");
         meshPrefabCar.enabled = true;
